@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayerLink : MonoBehaviour
+{
+    
+    public int playerID;
+    public string playerName;
+    public int textureGob;
+}
