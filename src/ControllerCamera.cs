@@ -64,7 +64,7 @@ public class ControllerCamera : MonoBehaviour {
                         this.transform.localEulerAngles = new Vector3(rotationTeteY, this.transform.localEulerAngles.y, 0);
                     }
 
-                    if (playerGood.GetComponent<ControllerNetworkPlayer>().state == ControllerNetworkPlayer.PlayerState.Run)
+                    if (playerGood.GetComponent<ControllerNetworkPlayer>().state == ControllerNetworkPlayer.PlayerState.Free)
                     {
                         this.transform.position = positonCameraPlayer.position;
                         this.transform.rotation = playerGood.transform.rotation;

@@ -5,7 +5,6 @@ using Photon.Pun;
 using UnityEngine.SceneManagement;
 using System;
 using FMODUnity;
-using UnityEngine.Rendering;
 using FMOD.Studio;
 using UnityEngine.UI;
 

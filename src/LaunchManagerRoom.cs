@@ -145,7 +145,7 @@ public class LaunchManagerRoom : MonoBehaviourPunCallbacks
 
     public void OnClickCreateRoom() {
         FMOD.PlayUIForward(transform);
-        if (SceneManager.GetActiveScene().name == "Launcher Room") {
+        if (SceneManager.GetActiveScene().name == "Menu") {
             ActivatePanel("CreateRoomPannel");
         }
     }
