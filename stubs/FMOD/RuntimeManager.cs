@@ -1,0 +1,66 @@
+// Stand-in for FMOD Studio's Unity integration (FMODUnity: RuntimeManager, RuntimeUtils,
+// StudioListener), written for this project: events and buses are the handles of FMOD/Studio.cs;
+// playing an event prints `sound: <event path>` to the console.
+using FMOD;
+using FMOD.Studio;
+using UnityEngine;
+
+namespace FMODUnity
+{
+    public static class RuntimeManager
+    {
+        public static EventInstance CreateInstance(string path)
+        {
+            return new EventInstance(path);
+        }
+
+        // Sets the instance's position from the transform once; it does not follow the transform
+        // afterwards, as nothing here hears positions.
+        public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Rigidbody rigidBody)
+        {
+            instance.set3DAttributes(RuntimeUtils.To3DAttributes(transform.gameObject));
+        }
+
+        // A one-shot prints each time it is played, except while all events are paused
+        // (PauseAllEvents(true)): like an event started on the paused master bus, it is not heard.
+        public static void PlayOneShot(string path, Vector3 position)
+        {
+            EventInstance instance = CreateInstance(path);
+            instance.set3DAttributes(RuntimeUtils.To3DAttributes(position));
+            instance.start();
+            instance.stop(STOP_MODE.ALLOWFADEOUT);
+        }
+
+        public static Bus GetBus(string path)
+        {
+            return new Bus { Path = path };
+        }
+
+        // Pauses or resumes every event at once; each instance keeps its own paused flag.
+        public static void PauseAllEvents(bool paused)
+        {
+            Speaker.AllPaused = paused;
+        }
+    }
+
+    public static class RuntimeUtils
+    {
+        public static ATTRIBUTES_3D To3DAttributes(GameObject go)
+        {
+            return To3DAttributes(go.transform.position);
+        }
+
+        internal static ATTRIBUTES_3D To3DAttributes(Vector3 position)
+        {
+            ATTRIBUTES_3D attributes = new ATTRIBUTES_3D();
+            attributes.position = new VECTOR { x = position.x, y = position.y, z = position.z };
+            return attributes;
+        }
+    }
+
+    // The listener component on each player; which listener slot it stands for.
+    public class StudioListener : MonoBehaviour
+    {
+        public int ListenerNumber;
+    }
+}

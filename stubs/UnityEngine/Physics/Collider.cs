@@ -1,0 +1,115 @@
+// Stand-in for Unity's Collider, BoxCollider and SphereCollider (UnityEngine physics), written for
+// this project: shapes placed by the object's transform (position, rotation and scale).
+
+using System;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+
+        static Collider()
+        {
+            Engine.PhysicsStep = Physics.Step;
+        }
+
+        internal virtual Shape GetShape()
+        {
+            return Shape.Box(transform, Vector3.zero, Vector3.zero);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = new Vector3(1, 1, 1);
+
+        internal override Shape GetShape()
+        {
+            return Shape.Box(transform, center, size);
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+
+        internal override Shape GetShape()
+        {
+            Shape s = Shape.Box(transform, center, Vector3.zero);
+            Vector3 scale = Shape.LossyScale(transform);
+            s.R = radius * MathF.Max(MathF.Abs(scale.x), MathF.Max(MathF.Abs(scale.y), MathF.Abs(scale.z)));
+            s.E = new Vector3(s.R, s.R, s.R);
+            s.Sphere = true;
+            return s;
+        }
+    }
+
+    // A collider in the world: a box (centre C, unit axes X Y Z, half extents E) or a sphere (C, R).
+    internal struct Shape
+    {
+        public bool Sphere;
+        public Vector3 C;
+        public Vector3 X;
+        public Vector3 Y;
+        public Vector3 Z;
+        public Vector3 E;
+        public float R;
+
+        public static Shape Box(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 scale = LossyScale(t);
+            Quaternion rot = t.rotation;
+            Shape s = new Shape();
+            s.C = t.position + Physics.Rotate(rot, new Vector3(center.x * scale.x, center.y * scale.y, center.z * scale.z));
+            s.X = Physics.Rotate(rot, new Vector3(1, 0, 0));
+            s.Y = Physics.Rotate(rot, new Vector3(0, 1, 0));
+            s.Z = Physics.Rotate(rot, new Vector3(0, 0, 1));
+            s.E = new Vector3(MathF.Abs(size.x * scale.x) / 2, MathF.Abs(size.y * scale.y) / 2, MathF.Abs(size.z * scale.z) / 2);
+            s.R = MathF.Sqrt(Physics.Dot(s.E, s.E));
+            return s;
+        }
+
+        public static Vector3 LossyScale(Transform t)
+        {
+            Vector3 s = new Vector3(1, 1, 1);
+            for (; t != null; t = t.parent)
+            {
+                Vector3 l = t.localScale;
+                s = new Vector3(s.x * l.x, s.y * l.y, s.z * l.z);
+            }
+            return s;
+        }
+
+        public Vector3 Axis(int i)
+        {
+            return i == 0 ? X : i == 1 ? Y : Z;
+        }
+
+        public float Extent(int i)
+        {
+            return i == 0 ? E.x : i == 1 ? E.y : E.z;
+        }
+
+        // The point of the shape nearest to p (p itself when inside).
+        public Vector3 Closest(Vector3 p)
+        {
+            Vector3 d = p - C;
+            if (Sphere)
+            {
+                float len = MathF.Sqrt(Physics.Dot(d, d));
+                return len <= R ? p : C + d * (R / len);
+            }
+            Vector3 q = C;
+            for (int i = 0; i < 3; i++)
+            {
+                float e = Extent(i);
+                q = q + Axis(i) * Math.Clamp(Physics.Dot(d, Axis(i)), -e, e);
+            }
+            return q;
+        }
+    }
+}
