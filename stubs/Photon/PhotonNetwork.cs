@@ -128,6 +128,7 @@ namespace Photon.Pun
             }
             if (FindRoom(roomName) != null)
             {
+                LogFailure("CreateRoom", GameIdAlreadyExists, "A game with the specified id already exists.");
                 Queue(t => t.OnCreateRoomFailed(GameIdAlreadyExists, "A game with the specified id already exists."));
                 return true;
             }
@@ -151,6 +152,7 @@ namespace Photon.Pun
             if (refusal != null)
             {
                 short code = room == null ? GameDoesNotExist : !room.IsOpen ? GameClosed : GameFull;
+                LogFailure("JoinRoom", code, refusal);
                 Queue(t => t.OnJoinRoomFailed(code, refusal));
                 return true;
             }
@@ -168,6 +170,7 @@ namespace Photon.Pun
             Room room = rooms.FirstOrDefault(r => r.IsOpen && r.IsVisible && !r.IsFull);
             if (room == null)
             {
+                LogFailure("JoinRandomRoom", NoRandomMatchFound, "No match found");
                 Queue(t => t.OnJoinRandomFailed(NoRandomMatchFound, "No match found"));
                 return true;
             }
@@ -314,6 +317,12 @@ namespace Photon.Pun
             }
         }
 
+        /// <summary>The client logs a failed operation, as Photon's client does.</summary>
+        private static void LogFailure(string operation, short code, string message)
+        {
+            Debug.LogError(operation + " failed: " + message + " (" + code + ")");
+        }
+
         internal static void Queue(Action<MonoBehaviourPunCallbacks> callback)
         {
             pending.Add(callback);
@@ -356,7 +365,7 @@ namespace Photon.Pun
                     }
                     catch (Exception e)
                     {
-                        Debug.LogError(e.ToString());
+                        Engine.Report(e);
                     }
                 }
             }
@@ -513,18 +522,21 @@ namespace Photon.Pun
             PhotonNetwork.Queue(t => t.OnPlayerEnteredRoom(joined));
         }
 
-        /// <summary>A remote player leaves the local player's room.</summary>
+        /// <summary>A remote player leaves the local player's room (or, failing that, the room it is in).</summary>
         public static void RemoteLeave(string player)
         {
-            Room room = PhotonNetwork.CurrentRoom;
-            Player left = room == null ? null : room.players.FirstOrDefault(p => !p.IsLocal && p.NickName == player);
-            if (left == null)
+            Room room = PhotonNetwork.rooms.OrderBy(r => r != PhotonNetwork.CurrentRoom).FirstOrDefault(r => r.players.Any(p => !p.IsLocal && p.NickName == player));
+            if (room == null)
             {
-                Debug.LogError("PhotonServer: no remote player '" + player + "' in the local player's room.");
+                Debug.LogError("PhotonServer: no remote player '" + player + "' in any room.");
                 return;
             }
+            Player left = room.players.First(p => !p.IsLocal && p.NickName == player);
             PhotonNetwork.Leave(room, left);
-            PhotonNetwork.Queue(t => t.OnPlayerLeftRoom(left));
+            if (room == PhotonNetwork.CurrentRoom)
+            {
+                PhotonNetwork.Queue(t => t.OnPlayerLeftRoom(left));
+            }
         }
     }
 }

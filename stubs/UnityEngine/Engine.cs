@@ -67,6 +67,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Input.NextFrame();
+            StartNew();                // a new scene's scripts start before the network's callbacks reach them
             FrameBegin?.Invoke();
             StartNew();
             for (int i = 0, n = Behaviours.Count; i < n; i++)
@@ -103,6 +104,18 @@ namespace UnityEngine
                     Step(c);
                 }
             }
+            DestroyPending();
+            if (PendingScene != null)
+            {
+                string name = PendingScene;
+                PendingScene = null;
+                LoadScene(name);
+                DestroyPending();      // what the new scene's Awake destroyed is gone before its scripts start
+            }
+        }
+
+        static void DestroyPending()
+        {
             while (PendingDestroy.Count > 0)
             {
                 Object[] list = PendingDestroy.ToArray();
@@ -113,12 +126,6 @@ namespace UnityEngine
                 }
             }
             Compact();
-            if (PendingScene != null)
-            {
-                string name = PendingScene;
-                PendingScene = null;
-                LoadScene(name);
-            }
         }
 
         // Start, once, for each script that is on and has not had it.

@@ -62,12 +62,12 @@ namespace UnityEngine
         public static Shape Box(Transform t, Vector3 center, Vector3 size)
         {
             Vector3 scale = LossyScale(t);
-            Quaternion rot = t.rotation;
+            Quaternion q = t.rotation;
             Shape s = new Shape();
-            s.C = t.position + Physics.Rotate(rot, new Vector3(center.x * scale.x, center.y * scale.y, center.z * scale.z));
-            s.X = Physics.Rotate(rot, new Vector3(1, 0, 0));
-            s.Y = Physics.Rotate(rot, new Vector3(0, 1, 0));
-            s.Z = Physics.Rotate(rot, new Vector3(0, 0, 1));
+            s.X = new Vector3(1 - 2 * (q.y * q.y + q.z * q.z), 2 * (q.x * q.y + q.w * q.z), 2 * (q.x * q.z - q.w * q.y));
+            s.Y = new Vector3(2 * (q.x * q.y - q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z), 2 * (q.y * q.z + q.w * q.x));
+            s.Z = new Vector3(2 * (q.x * q.z + q.w * q.y), 2 * (q.y * q.z - q.w * q.x), 1 - 2 * (q.x * q.x + q.y * q.y));
+            s.C = t.position + s.X * (center.x * scale.x) + s.Y * (center.y * scale.y) + s.Z * (center.z * scale.z);
             s.E = new Vector3(MathF.Abs(size.x * scale.x) / 2, MathF.Abs(size.y * scale.y) / 2, MathF.Abs(size.z * scale.z) / 2);
             s.R = MathF.Sqrt(Physics.Dot(s.E, s.E));
             return s;
@@ -76,7 +76,7 @@ namespace UnityEngine
         public static Vector3 LossyScale(Transform t)
         {
             Vector3 s = new Vector3(1, 1, 1);
-            for (; t != null; t = t.parent)
+            for (; !(t is null); t = t.parentTransform)
             {
                 Vector3 l = t.localScale;
                 s = new Vector3(s.x * l.x, s.y * l.y, s.z * l.z);

@@ -57,17 +57,8 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<Collider> colliders = LiveColliders();
             List<Rigidbody> bodies = new List<Rigidbody>();
-            foreach (GameObject go in Engine.LiveObjects)
-            {
-                Rigidbody rb = go != null && go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
-                if (rb != null)
-                {
-                    rb.hasBounds = false;
-                    bodies.Add(rb);
-                }
-            }
+            List<Collider> colliders = LiveColliders(bodies);
             Rigidbody[] owners = new Rigidbody[colliders.Count];
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -91,9 +82,13 @@ namespace UnityEngine
             List<Pair> current = new List<Pair>();
             for (int i = 0; i < colliders.Count; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                if (owners[i] is null)
                 {
-                    if ((owners[i] == null && owners[j] == null) || ReferenceEquals(owners[i], owners[j]))
+                    continue;
+                }
+                for (int j = 0; j < colliders.Count; j++)
+                {
+                    if ((!(owners[j] is null) && j <= i) || ReferenceEquals(owners[i], owners[j]))
                     {
                         continue;
                     }
@@ -113,7 +108,7 @@ namespace UnityEngine
                     pair.BodyA = same ? owners[i] : owners[j];
                     pair.BodyB = same ? owners[j] : owners[i];
                     pair.Seen = stepCount;
-                    pair.Point = ContactPoint(shapes[i], shapes[j]);
+                    pair.Point = ContactAt(shapes[i], shapes[j]);
                     current.Add(pair);
                 }
             }
@@ -266,20 +261,25 @@ namespace UnityEngine
             return rb != null ? rb.velocity : Vector3.zero;
         }
 
-        private static List<Collider> LiveColliders()
+        // The enabled colliders (and, when asked, the bodies) of the objects active in the scene.
+        private static List<Collider> LiveColliders(List<Rigidbody> bodies = null)
         {
             List<Collider> list = new List<Collider>();
             foreach (GameObject go in Engine.LiveObjects)
             {
-                if (go == null || !go.activeInHierarchy)
+                if (go.activeInHierarchy)
                 {
-                    continue;
-                }
-                foreach (Collider c in go.GetComponents<Collider>())
-                {
-                    if (c.enabled)
+                    foreach (Component c in go.components)
                     {
-                        list.Add(c);
+                        if (c is Collider collider && collider.enabled && !collider.destroyed)
+                        {
+                            list.Add(collider);
+                        }
+                        else if (c is Rigidbody rb && !rb.destroyed && bodies != null)
+                        {
+                            rb.hasBounds = false;
+                            bodies.Add(rb);
+                        }
                     }
                 }
             }
@@ -289,7 +289,7 @@ namespace UnityEngine
         // The nearest Rigidbody on the collider's object or above it.
         private static Rigidbody BodyOf(Collider c)
         {
-            for (Transform t = c.transform; t != null; t = t.parent)
+            for (Transform t = c.transform; !(t is null); t = t.parentTransform)
             {
                 Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
                 if (rb != null)
@@ -361,7 +361,7 @@ namespace UnityEngine
         }
 
         // A point on the contact: between the point of b nearest a's centre and the point of a nearest that.
-        private static Vector3 ContactPoint(Shape a, Shape b)
+        private static Vector3 ContactAt(Shape a, Shape b)
         {
             Vector3 p = b.Closest(a.C);
             return (p + a.Closest(p)) * 0.5f;
