@@ -150,9 +150,9 @@ public static class MenuScene
         Slider sensitivity = Make.Slider("MouseSensitivity", settings, 0.1f, 5, 1);
         sensitivity.onValueChanged.AddListener(v => writer.SetMouseSensitivity(sensitivity));
         Make.Set(sliders, "mouseSensitivity", sensitivity);
-        Make.Button("French", settings, () => localisation.SetCurrentLanguage("fr"));
-        Make.Button("English", settings, () => localisation.SetCurrentLanguage("en"));
-        Make.Button("Goblin", settings, () => localisation.SetCurrentLanguage("gob"));
+        Make.Text("Label", Make.Button("French", settings, () => localisation.SetCurrentLanguage("fr")).gameObject, "Francais");
+        Make.Text("Label", Make.Button("English", settings, () => localisation.SetCurrentLanguage("en")).gameObject, "English");
+        Make.Text("Label", Make.Button("Goblin", settings, () => localisation.SetCurrentLanguage("gob")).gameObject, "Gobelin");
         Label(Make.Button("SettingsBack", settings, () =>
         {
             settings.SetActive(false);
@@ -196,8 +196,15 @@ public static class MenuScene
     static void Label(GameObject parent, string name, string french, string english, string goblin)
     {
         GameObject label = Make.Object(name, parent);
-        Make.Text("fr", label, french).gameObject.AddComponent<Language>().language = ELanguage.french;
-        Make.Text("en", label, english).gameObject.AddComponent<Language>().language = ELanguage.english;
-        Make.Text("gob", label, goblin).gameObject.AddComponent<Language>().language = ELanguage.goblin;
+        Translation(label, "fr", french, ELanguage.french);
+        Translation(label, "en", english, ELanguage.english);
+        Translation(label, "gob", goblin, ELanguage.goblin);
+    }
+
+    static void Translation(GameObject label, string name, string text, ELanguage language)
+    {
+        Text t = Make.Text(name, label, text);
+        t.gameObject.AddComponent<Language>().language = language;
+        t.enabled = language == MenuLocalisation.currentLanguage;
     }
 }

@@ -24,8 +24,8 @@ public static class MultiplayerScene
     {
         goblin = Register(Engine.MakePrefab(Goblin));
         cannonball = Register(Engine.MakePrefab(Cannonball));
-        Register(Engine.MakePrefab(() => Effect("FX_Degats_Coque", null, Vector3.zero)));
-        Register(Engine.MakePrefab(() => Effect("FX_Repair", null, Vector3.zero)));
+        Register(Engine.MakePrefab(() => Effect("FX_Degats_Coque", null, Vector3.zero, true)));
+        Register(Engine.MakePrefab(() => Effect("FX_Repair", null, Vector3.zero, true)));
         foreach (int i in new[] { 1, 2, 3, 5, 6 })
         {
             Register(Engine.MakePrefab(() => Cloud("FX_Cloud0" + i)));
@@ -76,12 +76,12 @@ public static class MultiplayerScene
         ball.AddComponent<PhotonView>();
         ball.AddComponent<Rigidbody>();
         ball.AddComponent<SphereCollider>().radius = 0.25f;
-        Effect("FX_Canon_blast", ball, Vector3.zero).AddComponent<LifeTimeEffect>().LifeTime = 2;
+        Effect("FX_Canon_blast", ball, Vector3.zero, true).AddComponent<LifeTimeEffect>().LifeTime = 2;
         Boulet boulet = ball.AddComponent<Boulet>();
         Make.Set(boulet, "impactFX", Impact("ImpactFX", ball, "Sparks", "Flash"));
         Make.Set(boulet, "impactFXWood", Impact("ImpactFXWood", ball, "Splinters"));
         Make.Set(boulet, "impactFXRock", Impact("ImpactFXRock", ball, "RockDust"));
-        GameObject smoke = Effect("SmokeTrail", ball, Vector3.zero);
+        GameObject smoke = Effect("SmokeTrail", ball, Vector3.zero, true);
         smoke.AddComponent<LifeTimeEffect>().LifeTime = 25;
         Make.Set(boulet, "smokeTrailFX", smoke);
         return ball;
@@ -93,30 +93,35 @@ public static class MultiplayerScene
         GameObject impact = Make.Object(name, ball, false);
         foreach (string part in parts)
         {
-            Effect(part, impact, Vector3.zero).AddComponent<LifeTimeEffect>().LifeTime = 2;
+            Effect(part, impact, Vector3.zero, true).AddComponent<LifeTimeEffect>().LifeTime = 2;
         }
         return impact;
     }
 
     static GameObject Cloud(string name)
     {
-        GameObject cloud = Effect(name, null, Vector3.zero);
+        GameObject cloud = Effect(name, null, Vector3.zero, true);
         cloud.AddComponent<MoveCloud>();
         return cloud;
     }
 
     static GameObject Hazard(string name, string tag, GameObject parent, Vector3 position)
     {
-        GameObject hazard = Effect(name, parent, position);
+        GameObject hazard = Effect(name, parent, position, true);
         hazard.tag = tag;
         Box(hazard, Vector3.zero, new Vector3(30, 6, 20), true);
         return hazard;
     }
 
-    static GameObject Effect(string name, GameObject parent, Vector3 position)
+    /// <summary>A particle effect; one that plays on awake is started here, so its clones start playing.</summary>
+    static GameObject Effect(string name, GameObject parent, Vector3 position, bool playOnAwake = false)
     {
         GameObject go = Make.Object(name, parent, position);
-        go.AddComponent<ParticleSystem>();
+        ParticleSystem particles = go.AddComponent<ParticleSystem>();
+        if (playOnAwake)
+        {
+            particles.Play();
+        }
         return go;
     }
 
@@ -145,8 +150,9 @@ public static class MultiplayerScene
 
     public static void Build()
     {
-        GameObject ship1 = Ship("ShipNumero1", 1, new Vector3(-30, 50, 0), 0);
-        GameObject ship2 = Ship("ShipNumero2", 2, new Vector3(30, 50, 0), 180);
+        // The lobby puts a joining player in team 1, so the master who changed team flies ShipNumero2.
+        GameObject ship1 = Ship("ShipNumero1", 1, new Vector3(30, 50, 0), 180);
+        GameObject ship2 = Ship("ShipNumero2", 2, new Vector3(-30, 50, 0), 0);
 
         Make.Object("TopWarning", null, new Vector3(0, 140, 0));
         Make.Object("BottomWarning", null, new Vector3(0, 25, 0));
@@ -279,8 +285,8 @@ public static class MultiplayerScene
         // What a ball can hit before the hull: the sails above the deck, the generator on the bow's
         // lower half, the thrusters under the fore hull.
         GameObject zones = Make.Object("DamageZone", ship);
-        Box(Make.Object("SailAv", zones), new Vector3(4, 8, 0), new Vector3(0.6f, 8, 7), false);
-        Box(Make.Object("SailAr", zones), new Vector3(-4, 8, 0), new Vector3(0.6f, 8, 7), false);
+        Box(Make.Object("SailAv", zones), new Vector3(4, 6.5f, 0), new Vector3(0.6f, 7, 7), false);
+        Box(Make.Object("SailAr", zones), new Vector3(-4, 6.5f, 0), new Vector3(0.6f, 7, 7), false);
         Box(Make.Object("Generator", zones), new Vector3(11, -1, 0), new Vector3(2, 2, 5), false);
         Box(Make.Object("Thrusters", zones), new Vector3(7, -3, 0), new Vector3(6, 2, 5), false);
 
@@ -299,7 +305,7 @@ public static class MultiplayerScene
         Station<Repair>("ThrustersRepair", repair, new Vector3(-7, 2, -3), 1.6f);
         Station<Repair>("GeneratorRepair", repair, new Vector3(8, 2, -3), 1.6f);
         // The parts a goblin looks at to repair (layer 8), eye height 3.6 across the deck from their zones.
-        RepairPart("MatRepair", ship, new Vector3(-2, 7, 0), new Vector3(1.6f, 10, 0.6f));
+        RepairPart("MatRepair", ship, new Vector3(-2, 6, 0), new Vector3(1.6f, 8, 0.6f));
         RepairPart("ThrustersRepair", ship, new Vector3(-7, 3.5f, 0), new Vector3(1.6f, 3, 1.6f));
         RepairPart("GeneratorRepair", ship, new Vector3(8, 3.5f, 0), new Vector3(1.6f, 3, 1.6f));
 

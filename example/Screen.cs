@@ -47,6 +47,7 @@ public static class Screen
 
     public static void Show()
     {
+        Console.WriteLine("cursor: " + Cursor.lockState + (Cursor.visible ? ", visible" : ", hidden"));
         foreach (GameObject root in Engine.AllObjects.Where(go => go.transform.parent == null && go.activeSelf))
         {
             Show(root, 0);
