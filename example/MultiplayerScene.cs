@@ -43,7 +43,8 @@ public static class MultiplayerScene
 
     /// <summary>
     /// The goblin: feet at its origin, 1 x 2 x 1. Child order is what ControllerNetworkPlayer reads:
-    /// 0 the model (0 the skin, 2 the arms' animator), 3 the carried ball.
+    /// 0 the model (0 the skin, 2 the arms' animator), 3 the carried ball. No gravity: without contact
+    /// response in the physics, a goblin with gravity would sink through the deck.
     /// </summary>
     static GameObject Goblin()
     {
@@ -81,6 +82,7 @@ public static class MultiplayerScene
         Make.Set(boulet, "impactFX", Impact("ImpactFX", ball, "Sparks", "Flash"));
         Make.Set(boulet, "impactFXWood", Impact("ImpactFXWood", ball, "Splinters"));
         Make.Set(boulet, "impactFXRock", Impact("ImpactFXRock", ball, "RockDust"));
+        // Left behind at the impact; it outlives the ball's 20 s so the ball never loses it in flight.
         GameObject smoke = Effect("SmokeTrail", ball, Vector3.zero, true);
         smoke.AddComponent<LifeTimeEffect>().LifeTime = 25;
         Make.Set(boulet, "smokeTrailFX", smoke);
@@ -155,15 +157,18 @@ public static class MultiplayerScene
         GameObject ship2 = Ship("ShipNumero2", 2, new Vector3(-30, 50, 0), 0);
 
         Make.Object("TopWarning", null, new Vector3(0, 140, 0));
-        Make.Object("BottomWarning", null, new Vector3(0, 25, 0));
+        Make.Object("BottomWarning", null, new Vector3(0, 20, 0));
 
+        // Above ShipNumero2, met in this order when it climbs: a mini-storm, turbulence, a speed zone. The
+        // arena adds more from 10 s on.
         GameObject hazards = Make.Object("Hazard");
         Hazard("MiniStorm", "MiniStorm", hazards, new Vector3(-30, 66, 0));
         Hazard("TurbulenceZone", "Turbulence", hazards, new Vector3(-30, 82, 0));
         Hazard("SpeedZone", "Speed", hazards, new Vector3(-30, 98, 0));
         GameObject clouds = Make.Object("Clouds");
 
-        // The playing field: y 20 to 150, 600 wide; below 30 the ships are warned, below -70 they are lost.
+        // The playing field: 600 x 600, y 20 to 150 (the warnings: below 30 each second, below 20 each frame).
+        // Outside it the storm damages the ship; below -70 a ship is lost.
         GameObject arenaObject = Make.Object("Arena", null, new Vector3(0, 85, 0));
         Box(arenaObject, Vector3.zero, new Vector3(600, 130, 600), true);
         Arena arena = arenaObject.AddComponent<Arena>();
@@ -172,9 +177,11 @@ public static class MultiplayerScene
         Make.Set(arena, "prefabSpeed", speedZone);
         Make.Set(arena, "clouds", clouds);
 
+        // A floating rock 32 degrees left of ShipNumero2's cannons, for a ball that misses the ships.
         GameObject rock = Make.Object("Rock", null, new Vector3(12, 50, 24));
         Box(rock, Vector3.zero, new Vector3(8, 8, 8), false);
 
+        // The fog layer the ships cross on the way down, y 28 to 36.
         GameObject fog = Effect("FogBank", null, new Vector3(0, 32, 0));
         Box(fog, Vector3.zero, new Vector3(300, 8, 300), true);
         fog.AddComponent<FogNoJutsu>();
@@ -214,7 +221,7 @@ public static class MultiplayerScene
         Make.Text("Title", settings, "Settings");
         GetSlidersValue sliders = settings.AddComponent<GetSlidersValue>();
         Make.Set(sliders, "MainSetLog", Make.Slider("MainVolume", settings, 0, 1, 1));
-        Make.Set(sliders, "FXSetLog", Make.Slider("EffectsVolume", settings, 0, 1, 1));
+        Make.Set(sliders, "FXSetLog", Make.Slider("FxVolume", settings, 0, 1, 1));
         Make.Set(sliders, "MusicSetLog", Make.Slider("MusicVolume", settings, 0, 1, 1));
         Make.Set(sliders, "mouseSensitivity", Make.Slider("MouseSensitivity", settings, 0.1f, 5, 1));
 
@@ -257,8 +264,9 @@ public static class MultiplayerScene
 
     /// <summary>
     /// A ship, 20 long (x), 4 high, 8 wide, deck at y = 2. Bow at +X: two cannons there, the ammunition
-    /// crate between them and the spawn points, the helm and the lever panel aft; the repair zones
-    /// along the starboard (-Z) rail, each facing its part across the deck.
+    /// crate to port (+Z) between them and the spawn points, the helm and the lever panel aft; the repair
+    /// zones along the starboard (-Z) rail, each facing its part across the deck. A goblin is spawned
+    /// unturned, so on ShipNumero2 it faces port: Vertical walks across the deck, Horizontal along it.
     /// </summary>
     static GameObject Ship(string name, int number, Vector3 position, float yaw)
     {
@@ -321,6 +329,8 @@ public static class MultiplayerScene
         boat.needleLogPos = Make.Object("EnemyNeedle", dashboard);
         boat.needleAltimeter = Make.Object("AltitudeNeedle", dashboard);
         boat.needleThrustRotation = Make.Object("TurnNeedle", dashboard);
+        // A small tank (half full at start) so that fuel counts in a short match: 40 s at full thrust.
+        boat.carburantMax = 600;
         Make.Set(boat, "hasSideThrust", true);
         Make.Set(boat, "multiplierAccel", 1f);
         Make.Set(boat, "FXPropulseurNormaux", Exhaust("EngineFlames", prop));
@@ -361,8 +371,7 @@ public static class MultiplayerScene
         Make.Object("Barrel", pivot);
         Make.Object("SpawnBoulet", pivot, new Vector3(0, 0, 2));
         Make.Object("CameraPosition", pivot, new Vector3(0, 0.5f, -1.5f));
-        Make.Object("Viseur", pivot, new Vector3(0, 0, 3)).AddComponent<Image>();
-        pivot.transform.Find("Viseur").gameObject.SetActive(false);
+        Make.Object("Viseur", pivot, false).AddComponent<Image>();
         Box(cannon, new Vector3(0, 1.5f, 0), new Vector3(2, 3, 2), true);
         cannon.AddComponent<Tir>();
     }
