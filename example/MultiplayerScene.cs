@@ -223,7 +223,8 @@ public static class MultiplayerScene
         Make.Set(sliders, "MainSetLog", Make.Slider("MainVolume", settings, 0, 1, 1));
         Make.Set(sliders, "FXSetLog", Make.Slider("FxVolume", settings, 0, 1, 1));
         Make.Set(sliders, "MusicSetLog", Make.Slider("MusicVolume", settings, 0, 1, 1));
-        Make.Set(sliders, "mouseSensitivity", Make.Slider("MouseSensitivity", settings, 0.1f, 5, 1));
+        Slider sensitivity = Make.Slider("MouseSensitivity", settings, 0.1f, 5, 1);
+        Make.Set(sliders, "mouseSensitivity", sensitivity);
 
         // The end screen: InformationData.canvasDeath; child 0 holds the win image, child 1 the defeat one.
         GameObject end = Make.Object("ConditionEndGame");
@@ -248,7 +249,11 @@ public static class MultiplayerScene
         camera.transform.localRotation = Quaternion.Euler(20, 0, 0);
         camera.AddComponent<Camera>();
         camera.AddComponent<PhotonView>();
-        camera.AddComponent<ControllerCamera>();
+        ControllerCamera cameraControl = camera.AddComponent<ControllerCamera>();
+        // The camera takes the new sensitivity before it is saved, as ChangeMouseSensitivity asks.
+        PlayerPrefWriter writer = settings.AddComponent<PlayerPrefWriter>();
+        sensitivity.onValueChanged.AddListener(value => cameraControl.ChangeMouseSensitivity(value));
+        sensitivity.onValueChanged.AddListener(value => writer.SetMouseSensitivity(sensitivity));
     }
 
     static Transform[] SpawnPoints(GameObject ship)

@@ -126,7 +126,7 @@ public static class Screen
         }
         Transform t = go.transform;
         Console.WriteLine(go.name + " (" + (go.activeInHierarchy ? "active" : "inactive") + ", tag " + go.tag + ", layer " + go.layer + ")");
-        Console.WriteLine("  position " + Value(t.position) + ", rotation " + Value(t.eulerAngles) + ", parent " + (t.parent == null ? "none" : t.parent.name));
+        Console.WriteLine("  position " + Value(t.position) + ", rotation " + Value(t.eulerAngles) + ", scale " + Value(t.localScale) + ", parent " + (t.parent == null ? "none" : t.parent.name));
         foreach (Component c in go.GetComponents<Component>())
         {
             if (c is Transform)
@@ -143,7 +143,8 @@ public static class Screen
                     .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
                     .Select(p => p.Name + " = " + Value(p.GetValue(c))));
             }
-            Console.WriteLine("  " + type.Name + ": " + string.Join("; ", members));
+            string enabled = c is Behaviour behaviour && !behaviour.enabled ? " (disabled)" : "";
+            Console.WriteLine("  " + type.Name + enabled + ": " + string.Join("; ", members));
         }
     }
 

@@ -1279,7 +1279,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
 
         }
 
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 7; i++)
         {
             if (inputsBoat[i] != inputsBoatOld[i])
             {
@@ -1291,7 +1291,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
         {
             gameObject.GetComponent<PhotonView>().RPC("InputBoatSend", RpcTarget.MasterClient, inputsBoat, boatAssign.name);
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < 7; i++)
             {
                 inputsBoatOld[i] = inputsBoat[i];
             }

@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => values[name] = value;
         public void SetBool(string name, bool value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0;
-        public bool GetBool(string name) => values.TryGetValue(name, out object v) && (bool)v;
     }
 
     public class SkinnedMeshRenderer : Component
