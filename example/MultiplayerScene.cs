@@ -43,16 +43,16 @@ public static class MultiplayerScene
 
     /// <summary>
     /// The goblin: feet at its origin, 1 x 2 x 1. Child order is what ControllerNetworkPlayer reads:
-    /// 0 the model (0 the skin, 2 the arms' animator), 3 the carried ball. No gravity: without contact
-    /// response in the physics, a goblin with gravity would sink through the deck.
+    /// 0 the model (0 the skin, 2 the arms' animator), 3 the carried ball. Under gravity it stands on
+    /// its ship's hull (the physics lets a falling body rest on a solid collider below it) and falls
+    /// when it walks off the deck's edge.
     /// </summary>
     static GameObject Goblin()
     {
         GameObject gob = Make.Object("Goblin");
         gob.tag = "Player";
         gob.AddComponent<PhotonView>();
-        Rigidbody body = gob.AddComponent<Rigidbody>();
-        body.useGravity = false;
+        gob.AddComponent<Rigidbody>().useGravity = true;
         BoxCollider box = gob.AddComponent<BoxCollider>();
         box.center = new Vector3(0, 1, 0);
         box.size = new Vector3(1, 2, 1);

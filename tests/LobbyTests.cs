@@ -141,7 +141,7 @@ public class LobbyTests
         string output = Play(SignIn, new[] { "click Skin1", "slide RotateSlider 90", "inspect GoblinPreview" }, NewRoom,
             new[] { "click CreateRoomConfirm", "wait 0.1", "click StartGame", "wait 0.3", "inspect bob/Model/Skin" });
         string preview = ExampleRun.After(output, "inspect GoblinPreview");
-        Assert.Contains(", 90, 0), parent none", preview);
+        Assert.Contains(", 90, 0), scale", preview);
         Assert.Contains("SkinnedMeshRenderer: material = Skin1", preview);
         Assert.Contains("SkinnedMeshRenderer: material = Skin1", ExampleRun.After(output, "inspect bob/Model/Skin"));
     }

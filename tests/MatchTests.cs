@@ -70,8 +70,8 @@ public class MatchTests
     {
         string output = ExampleRun.Play(Start.Take(4).Concat(new[] { "click Skin2" }).Concat(Start.Skip(4))
             .Concat(new[] { "inspect alice", "inspect bob", "inspect alice/Model/Skin", "inspect bob/Model/Skin", "inspect Main Camera", "show" }).ToArray());
-        Assert.Contains("alice (active, tag Player, layer 0)\n  position (-30, 52, 0), rotation (-0, 0, 0), parent ShipNumero2", output);
-        Assert.Contains("bob (active, tag Player, layer 0)\n  position (30, 52, 0), rotation (-0, 0, 0), parent ShipNumero1", output);
+        Assert.Contains("alice (active, tag Player, layer 0)\n  position (-30, 52, 0), rotation (-0, 0, 0), scale (1, 1, 1), parent ShipNumero2", output);
+        Assert.Contains("bob (active, tag Player, layer 0)\n  position (30, 52, 0), rotation (-0, 0, 0), scale (1, 1, 1), parent ShipNumero1", output);
         Assert.Contains("boatAssign = ShipNumero2", Seen(output, "inspect alice"));
         Assert.Contains("material = Skin2", Seen(output, "inspect alice/Model/Skin"));
         Assert.Contains("material = None", Seen(output, "inspect bob/Model/Skin"));
@@ -90,7 +90,7 @@ public class MatchTests
             "axis Mouse X 1", "wait 0.9", "axis Mouse X 0", "axis Vertical 1", "wait 0.4", "axis Vertical 0", "inspect alice", "inspect Main Camera");
         Assert.Contains("position (-27.5, 52, 0), rotation (-0, 0, 0)", Seen(output, "inspect alice"));
         Assert.Contains("position (30, 52, 0)", Seen(output, "inspect bob"));
-        Assert.Contains("position (-25.5, 52, -0), rotation (-0, 90, 0), parent ShipNumero2", Seen(output, "inspect alice", 1));
+        Assert.Contains("position (-25.5, 52, -0), rotation (-0, 90, 0), scale (1, 1, 1), parent ShipNumero2", Seen(output, "inspect alice", 1));
         Assert.Contains("rotation (-0, 90, 0)", Seen(output, "inspect Main Camera"));
     }
 
@@ -237,6 +237,18 @@ public class MatchTests
         Assert.Contains("TitleCanvas", menu);
         Assert.Contains("Play: button\n", menu);
         Assert.DoesNotContain("ConditionEndGame", menu);
+    }
+
+    [Fact]
+    public void Job19_AGoblinThatFallsOffComesBackAtTheSpawnPoint()
+    {
+        // Off the port edge (z = 4) after 0.8 s, 20 units below the ship 2 s later, back 5 s after that.
+        string output = Match("axis Vertical 1", "wait 1.2", "axis Vertical 0", "wait 2", "inspect alice", "wait 4", "inspect alice",
+            "wait 1", "inspect alice");
+        float[] fallen = Vector(Seen(output, "inspect alice"), "position");
+        Assert.True(fallen[1] < 30 && fallen[2] == 6, "below its ship:\n" + Seen(output, "inspect alice"));
+        Assert.True(Vector(Seen(output, "inspect alice", 1), "position")[1] < 30, "still falling before 5 s");
+        Assert.Contains("position (-30, 52, 0), rotation (-0, 0, 0), scale (1, 1, 1), parent ShipNumero2", Seen(output, "inspect alice", 2));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics engine (UnityEngine.Physics), written for this project: a plain one
 // without contact response. Each fixed step moves the bodies by their forces, then finds the
 // overlapping collider pairs and sends the trigger and collision messages; Raycast finds colliders.
+// The one exception, so a crew can stand on a deck: a body with gravity rests on solid colliders below it (Rest).
 
 using System;
 using System.Collections.Generic;
@@ -143,6 +144,62 @@ namespace UnityEngine
                     Send(pair, "OnTriggerExit");
                 }
             }
+            Rest(colliders, owners, shapes, dt);
+        }
+
+        // After the messages (so a falling ball still meets what it hits): a body with gravity whose
+        // solid collider sank this step into a solid collider below it (not its own, nor one of a body it
+        // carries) is lifted onto that surface and loses its downward velocity. The probe is a ray
+        // straight down from the collider's centre, raised by the step's fall so a fast body is caught
+        // too; no sideways push, no bounce, no friction.
+        private static void Rest(List<Collider> colliders, Rigidbody[] owners, Shape[] shapes, float dt)
+        {
+            Vector3 down = new Vector3(0, -1, 0);
+            Dictionary<Rigidbody, float> lifts = new Dictionary<Rigidbody, float>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                Rigidbody rb = owners[i];
+                if (rb is null || !rb.useGravity || rb.sleeping || colliders[i].isTrigger)
+                {
+                    continue;
+                }
+                Shape s = shapes[i];
+                float fall = MathF.Max(0, -rb.velocity.y * dt);
+                float below = s.Sphere ? s.R : MathF.Abs(s.X.y) * s.E.x + MathF.Abs(s.Y.y) * s.E.y + MathF.Abs(s.Z.y) * s.E.z;
+                Vector3 origin = s.C - down * fall;
+                for (int j = 0; j < colliders.Count; j++)
+                {
+                    if (colliders[j].isTrigger || ReferenceEquals(owners[j], rb) || Carries(rb, owners[j]))
+                    {
+                        continue;
+                    }
+                    float t = RayDistance(shapes[j], origin, down);
+                    if (t >= 0 && t < fall + below)
+                    {
+                        lifts[rb] = MathF.Max(lifts.GetValueOrDefault(rb), fall + below - t);
+                    }
+                }
+            }
+            foreach (KeyValuePair<Rigidbody, float> lift in lifts)
+            {
+                Transform t = lift.Key.transform;
+                t.position = t.position - down * lift.Value;
+                Vector3 v = lift.Key.velocity;
+                lift.Key.velocity = new Vector3(v.x, MathF.Max(v.y, 0), v.z);
+            }
+        }
+
+        // Whether the other body is a child of the body (a ship does not stand on its own crew).
+        private static bool Carries(Rigidbody rb, Rigidbody other)
+        {
+            for (Transform t = other is null ? null : other.transform.parentTransform; !(t is null); t = t.parentTransform)
+            {
+                if (ReferenceEquals(t, rb.transform))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static void Integrate(Rigidbody rb, float dt)
