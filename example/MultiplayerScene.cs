@@ -153,8 +153,10 @@ public static class MultiplayerScene
     public static void Build()
     {
         // The lobby puts a joining player in team 1, so the master who changed team flies ShipNumero2.
-        GameObject ship1 = Ship("ShipNumero1", 1, new Vector3(30, 50, 0), 180);
+        // ShipNumero2 comes first, so the ships' tag search gives it first: the crews' turning reads
+        // listBoat[1] as ship 1 and listBoat[0] as ship 2.
         GameObject ship2 = Ship("ShipNumero2", 2, new Vector3(-30, 50, 0), 0);
+        GameObject ship1 = Ship("ShipNumero1", 1, new Vector3(30, 50, 0), 180);
 
         Make.Object("TopWarning", null, new Vector3(0, 140, 0));
         Make.Object("BottomWarning", null, new Vector3(0, 20, 0));

@@ -543,6 +543,7 @@ public class LaunchManagerRoom : MonoBehaviourPunCallbacks
         }
 
         roomListGameobjects.Clear();
+        catchedRoomList.Clear();
 
     }
 

@@ -199,9 +199,12 @@ public class LobbyTests
     public void RandomJoinsAnOpenRoomWithRoomLeftElseLogs()
     {
         string output = Play(SignIn, new[] { "click Play", "wait 0.1", "click RandomRoom", "wait 0.1", "remote room Full 1 ann",
-            "click RandomRoom", "wait 0.1", "remote room Open 3 kim", "click RandomRoom", "wait 0.1", "show" });
+            "click RandomRoom", "wait 0.1", "remote room Open 3 kim", "click RandomRoom", "wait 0.1", "show",
+            "click LeaveRoom", "wait 0.1", "show" });
         Assert.Equal(2, output.Split("error: JoinRandomRoom failed").Length - 1);
         Assert.Contains("RoomTitle: \"Room :Open => 2/3\"", Shows(output)[0]);
+        // Back in the list at once, though the room was known before the random join.
+        Assert.Contains("RoomNameText: \"Open\"\n        RoomPlayersText: \"1 / 3\"", Shows(output)[1]);
     }
 
     [Fact]

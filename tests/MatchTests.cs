@@ -300,11 +300,24 @@ public class MatchTests
     }
 
     [Fact]
+    public void TheCrewOfATurningShipTurnsWithItsHelmsman()
+    {
+        // Both on team 1: alice steers ShipNumero1 (facing -X, so its helm is to her +X) and bob stands on its deck.
+        string output = ExampleRun.Play(Start.Where(line => line != "click ChangeTeam").Concat(new[] { "axis Horizontal 1", "wait 0.8",
+            "axis Horizontal 0", "press Interact", "axis Vertical 1", "axis Horizontal 1", "wait 3", "inspect ShipNumero1", "inspect alice", "inspect bob" }).ToArray());
+        float ship = Vector(Seen(output, "inspect ShipNumero1"), "rotation")[1];
+        float alice = Vector(Seen(output, "inspect alice"), "rotation")[1];
+        Assert.True(ship > 182, "the ship turns");
+        Assert.True(alice > ship - 180, "the helmsman turns with the ship");
+        Assert.Equal(alice, Vector(Seen(output, "inspect bob"), "rotation")[1]);
+    }
+
+    [Fact]
     public void ACannonWaitsTwoSecondsAndReloadsOnlyWithABall()
     {
         string output = Match(ToCannon, "press Interact", "press Fire", "wait 1", "press Fire", "wait 1.2", "press Interact",
             CannonToCrate, "press Interact", "key P", "wait 0.1", CrateToCannon, "press Interact", "inspect alice");
-        Assert.Equal(1, Regex.Matches(output, "sound: event:/FX/Main/CanonFire").Count);
+        Assert.Single(Regex.Matches(output, "sound: event:/FX/Main/CanonFire"));
         Assert.Contains("RELOAD", Seen(output, "wait 1.2"));
         Assert.DoesNotContain("sound: event:/FX/Secondary/Reload", output);
         Assert.Contains("state = Canon", Seen(output, "inspect alice"));
