@@ -14,21 +14,16 @@ namespace FMODUnity
             return new EventInstance(path);
         }
 
-        // Sets the instance's position from the transform once; it does not follow the transform
-        // afterwards, as nothing here hears positions.
+        // Nothing here hears positions, so there is nothing to follow.
         public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Rigidbody rigidBody)
         {
-            instance.set3DAttributes(RuntimeUtils.To3DAttributes(transform.gameObject));
         }
 
         // A one-shot prints each time it is played, except while all events are paused
         // (PauseAllEvents(true)): like an event started on the paused master bus, it is not heard.
         public static void PlayOneShot(string path, Vector3 position)
         {
-            EventInstance instance = CreateInstance(path);
-            instance.set3DAttributes(RuntimeUtils.To3DAttributes(position));
-            instance.start();
-            instance.stop(STOP_MODE.ALLOWFADEOUT);
+            CreateInstance(path).start();
         }
 
         public static Bus GetBus(string path)
@@ -39,7 +34,7 @@ namespace FMODUnity
         // Pauses or resumes every event at once; each instance keeps its own paused flag.
         public static void PauseAllEvents(bool paused)
         {
-            Speaker.AllPaused = paused;
+            EventInstance.AllPaused = paused;
         }
     }
 
@@ -47,14 +42,7 @@ namespace FMODUnity
     {
         public static ATTRIBUTES_3D To3DAttributes(GameObject go)
         {
-            return To3DAttributes(go.transform.position);
-        }
-
-        internal static ATTRIBUTES_3D To3DAttributes(Vector3 position)
-        {
-            ATTRIBUTES_3D attributes = new ATTRIBUTES_3D();
-            attributes.position = new VECTOR { x = position.x, y = position.y, z = position.z };
-            return attributes;
+            return new ATTRIBUTES_3D();
         }
     }
 

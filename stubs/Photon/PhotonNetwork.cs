@@ -104,7 +104,6 @@ namespace Photon.Pun
             }
             InLobby = true;
             List<RoomInfo> list = rooms.Select(r => r.Copy()).ToList();
-            Queue(t => t.OnJoinedLobby());
             Queue(t => t.OnRoomListUpdate(new List<RoomInfo>(list)));
             return true;
         }
@@ -120,7 +119,7 @@ namespace Photon.Pun
             return true;
         }
 
-        public static bool CreateRoom(string roomName, RoomOptions roomOptions = null)
+        public static bool CreateRoom(string roomName, RoomOptions roomOptions)
         {
             if (!OnMaster("CreateRoom"))
             {
@@ -129,16 +128,11 @@ namespace Photon.Pun
             if (FindRoom(roomName) != null)
             {
                 LogFailure("CreateRoom", GameIdAlreadyExists, "A game with the specified id already exists.");
-                Queue(t => t.OnCreateRoomFailed(GameIdAlreadyExists, "A game with the specified id already exists."));
                 return true;
             }
-            RoomOptions options = roomOptions ?? new RoomOptions();
-            Room room = new Room { name = roomName, maxPlayers = options.MaxPlayers, isOpen = options.IsOpen, isVisible = options.IsVisible };
+            Room room = new Room { name = roomName, maxPlayers = roomOptions.MaxPlayers, isOpen = roomOptions.IsOpen, isVisible = roomOptions.IsVisible };
             rooms.Add(room);
-            Enter(room, LocalPlayer);
-            Queue(t => t.OnCreatedRoom());
-            Queue(t => t.OnJoinedRoom());
-            return true;
+            return Join(room);
         }
 
         public static bool JoinRoom(string roomName)
@@ -153,12 +147,9 @@ namespace Photon.Pun
             {
                 short code = room == null ? GameDoesNotExist : !room.IsOpen ? GameClosed : GameFull;
                 LogFailure("JoinRoom", code, refusal);
-                Queue(t => t.OnJoinRoomFailed(code, refusal));
                 return true;
             }
-            Enter(room, LocalPlayer);
-            Queue(t => t.OnJoinedRoom());
-            return true;
+            return Join(room);
         }
 
         public static bool JoinRandomRoom()
@@ -174,9 +165,7 @@ namespace Photon.Pun
                 Queue(t => t.OnJoinRandomFailed(NoRandomMatchFound, "No match found"));
                 return true;
             }
-            Enter(room, LocalPlayer);
-            Queue(t => t.OnJoinedRoom());
-            return true;
+            return Join(room);
         }
 
         /// <summary>Leaves the room and goes back to the master server.</summary>
@@ -202,7 +191,7 @@ namespace Photon.Pun
         }
 
         /// <summary>Clones the prefab registered under that name, its views owned by the local player.</summary>
-        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0, object[] data = null)
+        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0)
         {
             GameObject prefab;
             if (!prefabs.TryGetValue(prefabName, out prefab))
@@ -215,7 +204,7 @@ namespace Photon.Pun
             GameObject go;
             try
             {
-                go = UnityEngine.Object.Instantiate(prefab, position, rotation);
+                go = UnityEngine.Object.Instantiate(prefab, position, rotation, null);
                 // Views on inactive objects did not wake: they get their ids here.
                 foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
                 {
@@ -242,6 +231,14 @@ namespace Photon.Pun
         public static void OpCleanRpcBuffer(PhotonView view)
         {
             rpcBuffer.Remove(view.ViewID);
+        }
+
+        // The local player enters the room; OnJoinedRoom follows.
+        private static bool Join(Room room)
+        {
+            Enter(room, LocalPlayer);
+            Queue(t => t.OnJoinedRoom());
+            return true;
         }
 
         internal static int NextInstantiatedViewId()
@@ -378,7 +375,7 @@ namespace Photon.Pun
             {
                 Debug.LogWarning("RPC '" + methodName + "' outside a room: it runs on this client only.");
             }
-            else if (target == RpcTarget.AllBuffered || target == RpcTarget.OthersBuffered || target == RpcTarget.AllBufferedViaServer)
+            else if (target == RpcTarget.AllBuffered)
             {
                 List<(string, object[])> buffered;
                 if (!rpcBuffer.TryGetValue(view.ViewID, out buffered))
@@ -387,8 +384,7 @@ namespace Photon.Pun
                 }
                 buffered.Add((methodName, args));
             }
-            bool here = target == RpcTarget.MasterClient ? IsMasterClient : target != RpcTarget.Others && target != RpcTarget.OthersBuffered;
-            if (here)
+            if (target != RpcTarget.MasterClient || IsMasterClient)
             {
                 Execute(view, methodName, args);
             }
@@ -410,7 +406,7 @@ namespace Photon.Pun
                 }
                 found = true;
                 object[] call;
-                if (!Arguments(method, args, new PhotonMessageInfo(LocalPlayer, view), out call))
+                if (!Arguments(method, args, out call))
                 {
                     Debug.LogError("RPC '" + methodName + "' on '" + view.gameObject.name + "': arguments do not match " + method);
                     continue;
@@ -445,14 +441,13 @@ namespace Photon.Pun
             return null;
         }
 
-        /// <summary>Converts the sent values to the method's parameters, as the wire would; a trailing
-        /// PhotonMessageInfo parameter gets the call's info.</summary>
-        private static bool Arguments(MethodInfo method, object[] args, PhotonMessageInfo info, out object[] call)
+        /// <summary>The sent values as the method's arguments, arrays copied as the wire would; false when
+        /// they do not fit its parameters.</summary>
+        private static bool Arguments(MethodInfo method, object[] args, out object[] call)
         {
             ParameterInfo[] ps = method.GetParameters();
-            bool withInfo = ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo);
-            call = new object[ps.Length];
-            if (ps.Length != args.Length && !withInfo)
+            call = new object[args.Length];
+            if (ps.Length != args.Length)
             {
                 return false;
             }
@@ -462,20 +457,9 @@ namespace Photon.Pun
                 object arg = args[i] is Array array ? array.Clone() : args[i];
                 if (arg == null ? type.IsValueType : !type.IsInstanceOfType(arg))
                 {
-                    try
-                    {
-                        arg = type.IsEnum ? Enum.ToObject(type, arg) : Convert.ChangeType(arg, type);
-                    }
-                    catch (Exception)
-                    {
-                        return false;
-                    }
+                    return false;
                 }
                 call[i] = arg;
-            }
-            if (withInfo)
-            {
-                call[ps.Length - 1] = info;
             }
             return true;
         }

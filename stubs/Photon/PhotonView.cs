@@ -16,12 +16,8 @@ namespace Photon.Pun
     public enum RpcTarget
     {
         All,
-        Others,
         MasterClient,
-        AllBuffered,
-        OthersBuffered,
-        AllViaServer,
-        AllBufferedViaServer
+        AllBuffered
     }
 
     public interface IPunObservable
@@ -29,15 +25,11 @@ namespace Photon.Pun
         void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
     }
 
-    /// <summary>Values written by a view's owner and read in the same order by the others.</summary>
+    /// <summary>Values written by a view's owner and read in the same order by the others. Only this
+    /// client runs here, so no stream is ever made.</summary>
     public class PhotonStream
     {
         private readonly Queue<object> values = new Queue<object>();
-
-        internal PhotonStream(bool isWriting)
-        {
-            IsWriting = isWriting;
-        }
 
         public bool IsWriting { get; }
 
@@ -54,15 +46,6 @@ namespace Photon.Pun
 
     public struct PhotonMessageInfo
     {
-        internal PhotonMessageInfo(Player sender, PhotonView view)
-        {
-            Sender = sender;
-            photonView = view;
-        }
-
-        public Player Sender { get; }
-
-        public PhotonView photonView { get; }
     }
 
     /// <summary>A networked object's identity: its id, its owner, and the way RPCs reach it.</summary>
@@ -173,10 +156,6 @@ namespace Photon.Pun
         {
         }
 
-        public virtual void OnJoinedLobby()
-        {
-        }
-
         public virtual void OnLeftLobby()
         {
         }
@@ -185,19 +164,7 @@ namespace Photon.Pun
         {
         }
 
-        public virtual void OnCreatedRoom()
-        {
-        }
-
-        public virtual void OnCreateRoomFailed(short returnCode, string message)
-        {
-        }
-
         public virtual void OnJoinedRoom()
-        {
-        }
-
-        public virtual void OnJoinRoomFailed(short returnCode, string message)
         {
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN's Photon.Realtime types (Player, RoomInfo, Room, RoomOptions), written for this
 // project: plain data kept by the in-process server in PhotonNetwork.
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Photon.Pun;
 
@@ -29,6 +30,7 @@ namespace Photon.Realtime
             get { return room != null && room.master == this; }
         }
 
+        // How the example's inspect shows a view's Owner.
         public override string ToString()
         {
             return "#" + ActorNumber + " '" + NickName + "'";
@@ -89,7 +91,7 @@ namespace Photon.Realtime
     /// <summary>A room on the server; PhotonNetwork.CurrentRoom is the one the local player is in.</summary>
     public class Room : RoomInfo
     {
-        internal readonly System.Collections.Generic.List<Player> players = new System.Collections.Generic.List<Player>();
+        internal readonly List<Player> players = new List<Player>();
         internal Player master;
         internal int nextActorNumber = 1;
 

@@ -3,7 +3,6 @@
 // name of 3 to 20 letters or digits with a password of 6 to 100 characters signs in; anything else
 // fails with a message saying what is wrong. The callback is called at once, inside the call.
 using System;
-using System.Collections.Generic;
 using PlayFab.ClientModels;
 
 namespace PlayFab.ClientModels
@@ -16,7 +15,6 @@ namespace PlayFab.ClientModels
 
     public class LoginResult
     {
-        public string PlayFabId;
     }
 }
 
@@ -24,20 +22,11 @@ namespace PlayFab
 {
     public class PlayFabError
     {
-        public string ErrorMessage;
-        public Dictionary<string, List<string>> ErrorDetails = new Dictionary<string, List<string>>();
-
         // One line: the message, then each detail as "field: what is wrong".
+        internal string report;
+
         public string GenerateErrorReport()
         {
-            string report = ErrorMessage;
-            foreach (KeyValuePair<string, List<string>> detail in ErrorDetails)
-            {
-                foreach (string message in detail.Value)
-                {
-                    report += "; " + detail.Key + ": " + message;
-                }
-            }
             return report;
         }
     }
@@ -45,11 +34,11 @@ namespace PlayFab
     public static class PlayFabClientAPI
     {
         public static void LoginWithPlayFab(LoginWithPlayFabRequest request, Action<LoginResult> resultCallback,
-            Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+            Action<PlayFabError> errorCallback)
         {
-            string name = request.Username ?? "";
-            string password = request.Password ?? "";
-            PlayFabError error = new PlayFabError { ErrorMessage = "Invalid input parameters" };
+            string name = request.Username;
+            string password = request.Password;
+            string problems = "";
             bool nameOk = name.Length >= 3 && name.Length <= 20;
             foreach (char c in name)
             {
@@ -57,24 +46,20 @@ namespace PlayFab
             }
             if (!nameOk)
             {
-                error.ErrorDetails["Username"] = new List<string> { "must be 3 to 20 letters or digits" };
+                problems += "; Username: must be 3 to 20 letters or digits";
             }
             if (password.Length < 6 || password.Length > 100)
             {
-                error.ErrorDetails["Password"] = new List<string> { "must be 6 to 100 characters" };
+                problems += "; Password: must be 6 to 100 characters";
             }
-            if (error.ErrorDetails.Count > 0)
+            if (problems == "")
             {
-                errorCallback?.Invoke(error);
-                return;
+                resultCallback(new LoginResult());
             }
-            // A stable id made from the name (FNV-1a), 16 hex digits like PlayFab's ids.
-            ulong hash = 14695981039346656037;
-            foreach (char c in name)
+            else
             {
-                hash = (hash ^ c) * 1099511628211;
+                errorCallback(new PlayFabError { report = "Invalid input parameters" + problems });
             }
-            resultCallback?.Invoke(new LoginResult { PlayFabId = hash.ToString("X16") });
         }
     }
 }

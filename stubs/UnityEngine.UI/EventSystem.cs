@@ -21,7 +21,7 @@ namespace UnityEngine.EventSystems
             get { return selected; }
         }
 
-        public void SetSelectedGameObject(GameObject selected)
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (selected == this.selected)
             {
@@ -33,11 +33,6 @@ namespace UnityEngine.EventSystems
             {
                 field.Select(this);
             }
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            SetSelectedGameObject(selected);
         }
 
         private void OnEnable()

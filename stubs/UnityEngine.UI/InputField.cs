@@ -45,7 +45,7 @@ namespace UnityEngine.UI
         {
             if (CanTakeInput() && EventSystem.current != null)
             {
-                EventSystem.current.SetSelectedGameObject(gameObject);
+                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
             }
         }
 

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     {
         public enum Mode
         {
-            None,
             Automatic,
             Explicit
         }
@@ -24,7 +23,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         // Only Explicit navigation finds a neighbour: nothing here is laid out on a screen.
-        public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
+        public Navigation navigation;
 
         public bool IsInteractable()
         {

@@ -17,12 +17,7 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
             {
@@ -40,12 +35,7 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in listeners.ToArray())
             {

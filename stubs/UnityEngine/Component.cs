@@ -15,16 +15,11 @@ namespace UnityEngine
             set => gameObject.name = value;
         }
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
+        public string tag => gameObject.tag;
 
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         // Called once the component sits on its object (added, or cloned with its fields copied).
         internal virtual void Attached()
@@ -56,8 +51,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, isOn, started;   // Awake sent; OnEnable sent (not yet OnDisable); Start sent
-
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 

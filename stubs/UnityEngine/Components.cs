@@ -43,7 +43,7 @@ namespace UnityEngine
 
         void Set(bool on, bool withChildren)
         {
-            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+            foreach (ParticleSystem p in withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
             {
                 p.emitting = on;
             }

@@ -12,11 +12,10 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FrameLength = 0.02f;
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
         internal static event Action FrameBegin;
-        internal static Action<float> PhysicsStep;                 // set by the physics stand-in
         internal static readonly List<GameObject> Objects = new List<GameObject>();       // live, creation order
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
@@ -26,7 +25,8 @@ namespace UnityEngine
         internal static Scene ActiveScene = new Scene(null, -1);
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 
-        internal static IEnumerable<GameObject> LiveObjects
+        // Stand-in only, also the example's view: every live object, active or not, in creation order.
+        public static IEnumerable<GameObject> AllObjects
         {
             get
             {
@@ -39,9 +39,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        // Stand-in only, for the example's view: every live object, active or not, in creation order.
-        public static IEnumerable<GameObject> AllObjects => LiveObjects;
 
         public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
 
@@ -70,24 +67,10 @@ namespace UnityEngine
             StartNew();                // a new scene's scripts start before the network's callbacks reach them
             FrameBegin?.Invoke();
             StartNew();
-            for (int i = 0, n = Behaviours.Count; i < n; i++)
-            {
-                MonoBehaviour b = Behaviours[i];
-                if (b.isOn && b.started)
-                {
-                    Call(b, Script(b).FixedUpdate, null);
-                }
-            }
-            PhysicsStep?.Invoke(FrameLength);
+            SendToStarted(m => m.FixedUpdate);
+            Physics.Step(FrameLength);
             StartNew();
-            for (int i = 0, n = Behaviours.Count; i < n; i++)
-            {
-                MonoBehaviour b = Behaviours[i];
-                if (b.isOn && b.started)
-                {
-                    Call(b, Script(b).Update, null);
-                }
-            }
+            SendToStarted(m => m.Update);
             for (int i = 0, n = Coroutines.Count; i < n; i++)
             {
                 Coroutine c = Coroutines[i];
@@ -111,6 +94,19 @@ namespace UnityEngine
                 PendingScene = null;
                 LoadScene(name);
                 DestroyPending();      // what the new scene's Awake destroyed is gone before its scripts start
+            }
+        }
+
+        // A message (FixedUpdate, Update) to each script that is on and has started; those added meanwhile wait.
+        static void SendToStarted(Func<Messages, MethodInfo> message)
+        {
+            for (int i = 0, n = Behaviours.Count; i < n; i++)
+            {
+                MonoBehaviour b = Behaviours[i];
+                if (b.isOn && b.started)
+                {
+                    Call(b, message(Script(b)), null);
+                }
             }
         }
 
@@ -379,7 +375,7 @@ namespace UnityEngine
             return m;
         }
 
-        // The method of that name taking that many arguments (-1: any number).
+        // The method of that name taking that many arguments.
         static MethodInfo Method(Type type, string name, int count)
         {
             if (!methods.TryGetValue((type, name, count), out MethodInfo found))
@@ -388,7 +384,7 @@ namespace UnityEngine
                 {
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (m.Name == name && (count < 0 || m.GetParameters().Length == count))
+                        if (m.Name == name && m.GetParameters().Length == count)
                         {
                             found = m;
                             break;
@@ -450,11 +446,10 @@ namespace UnityEngine
             }
         }
 
-        // Calls a method by name with these arguments (the one taking that many, else any of that name).
+        // Calls the method of that name taking these arguments.
         internal static object Invoke(MonoBehaviour b, string method, object[] args)
         {
-            args ??= new object[0];
-            MethodInfo m = Method(b.GetType(), method, args.Length) ?? Method(b.GetType(), method, -1);
+            MethodInfo m = Method(b.GetType(), method, args.Length);
             if (m == null)
             {
                 Debug.LogError($"{b.GetType().Name} has no method {method}");

@@ -16,7 +16,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Tab = 9,
         Return = 13,
         P = 112,
@@ -94,7 +93,7 @@ namespace UnityEngine
             }
         }
 
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out float v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out float v) ? v : defaultValue;
 
         public static void SetFloat(string key, float value)
         {

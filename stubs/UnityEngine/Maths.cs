@@ -1,5 +1,5 @@
 // Stand-in for Unity's maths types (UnityEngine), written for this project: Vector3, Vector3Int,
-// Vector2, Quaternion (Euler angles in the engine's Z, X, Y order), Mathf, Random and Ray.
+// Quaternion (Euler angles in the engine's Z, X, Y order), Mathf, Random and Ray.
 using System;
 
 namespace UnityEngine
@@ -60,7 +60,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
     }
 
     public struct Vector3Int
@@ -73,29 +72,13 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
         }
-
-        public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
-        public override string ToString() => $"({x}, {y}, {z})";
-    }
-
-    public struct Vector2
-    {
-        public float x, y;
-
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
-
-        public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
     }
 
     public struct Quaternion
     {
-        public float x, y, z, w;
+        internal float x, y, z, w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -109,7 +92,7 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) =>
             AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+        internal static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
         public Vector3 eulerAngles
         {
@@ -224,8 +207,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, v) * 2;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => FormattableString.Invariant($"({x:F5}, {y:F5}, {z:F5}, {w:F5})");
     }
 
     public static class Mathf
@@ -253,9 +234,9 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin, direction;
+        internal Vector3 origin, direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        internal Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
             this.direction = direction.normalized;

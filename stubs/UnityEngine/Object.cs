@@ -86,18 +86,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             Transform from = Root(original).transform;
-            return Clone(original, from.position, from.rotation, null);
+            return Instantiate(original, from.position, from.rotation, null);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Clone(original, position, rotation, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Clone(original, position, rotation, parent);
-
-        static GameObject Root(Object original) => original as GameObject ?? ((Component)original).gameObject;
-
-        static T Clone<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
@@ -128,6 +120,8 @@ namespace UnityEngine
             Engine.RefreshTree(copy);
             return (T)map[original];
         }
+
+        static GameObject Root(Object original) => original as GameObject ?? ((Component)original).gameObject;
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {

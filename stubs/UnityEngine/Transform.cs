@@ -37,11 +37,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 localEulerAngles
         {
@@ -54,8 +50,6 @@ namespace UnityEngine
             get => rotation * Vector3.right;
             set => rotation = Quaternion.FromToRotation(Vector3.right, value);
         }
-
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 forward
         {

@@ -5,20 +5,11 @@ using System;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
-        static Collider()
-        {
-            Engine.PhysicsStep = Physics.Step;
-        }
-
-        internal virtual Shape GetShape()
-        {
-            return Shape.Box(transform, Vector3.zero, Vector3.zero);
-        }
+        internal abstract Shape GetShape();
     }
 
     public class BoxCollider : Collider
@@ -34,13 +25,12 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
 
         internal override Shape GetShape()
         {
-            Shape s = Shape.Box(transform, center, Vector3.zero);
-            Vector3 scale = Shape.LossyScale(transform);
+            Shape s = Shape.Box(transform, Vector3.zero, Vector3.zero);
+            Vector3 scale = transform.lossyScale;
             s.R = radius * MathF.Max(MathF.Abs(scale.x), MathF.Max(MathF.Abs(scale.y), MathF.Abs(scale.z)));
             s.E = new Vector3(s.R, s.R, s.R);
             s.Sphere = true;
@@ -61,7 +51,7 @@ namespace UnityEngine
 
         public static Shape Box(Transform t, Vector3 center, Vector3 size)
         {
-            Vector3 scale = LossyScale(t);
+            Vector3 scale = t.lossyScale;
             Quaternion q = t.rotation;
             Shape s = new Shape();
             s.X = new Vector3(1 - 2 * (q.y * q.y + q.z * q.z), 2 * (q.x * q.y + q.w * q.z), 2 * (q.x * q.z - q.w * q.y));
@@ -69,18 +59,7 @@ namespace UnityEngine
             s.Z = new Vector3(2 * (q.x * q.z + q.w * q.y), 2 * (q.y * q.z - q.w * q.x), 1 - 2 * (q.x * q.x + q.y * q.y));
             s.C = t.position + s.X * (center.x * scale.x) + s.Y * (center.y * scale.y) + s.Z * (center.z * scale.z);
             s.E = new Vector3(MathF.Abs(size.x * scale.x) / 2, MathF.Abs(size.y * scale.y) / 2, MathF.Abs(size.z * scale.z) / 2);
-            s.R = MathF.Sqrt(Physics.Dot(s.E, s.E));
-            return s;
-        }
-
-        public static Vector3 LossyScale(Transform t)
-        {
-            Vector3 s = new Vector3(1, 1, 1);
-            for (; !(t is null); t = t.parentTransform)
-            {
-                Vector3 l = t.localScale;
-                s = new Vector3(s.x * l.x, s.y * l.y, s.z * l.z);
-            }
+            s.R = s.E.magnitude;
             return s;
         }
 
@@ -100,14 +79,14 @@ namespace UnityEngine
             Vector3 d = p - C;
             if (Sphere)
             {
-                float len = MathF.Sqrt(Physics.Dot(d, d));
+                float len = d.magnitude;
                 return len <= R ? p : C + d * (R / len);
             }
             Vector3 q = C;
             for (int i = 0; i < 3; i++)
             {
                 float e = Extent(i);
-                q = q + Axis(i) * Math.Clamp(Physics.Dot(d, Axis(i)), -e, e);
+                q = q + Axis(i) * Math.Clamp(Vector3.Dot(d, Axis(i)), -e, e);
             }
             return q;
         }

@@ -43,9 +43,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        // The hit body's transform, or the collider's when it has no body.
-        public Transform transform { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 }

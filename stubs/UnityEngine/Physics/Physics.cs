@@ -29,7 +29,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = new RaycastHit();
-            float len = MathF.Sqrt(Dot(direction, direction));
+            float len = direction.magnitude;
             if (len == 0)
             {
                 return false;
@@ -46,10 +46,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= best)
                 {
                     best = t;
-                    Rigidbody body = BodyOf(c);
                     hit.collider = c;
-                    hit.transform = body != null ? body.transform : c.transform;
-                    hit.distance = t;
                     hit.point = origin + dir * t;
                 }
             }
@@ -95,7 +92,7 @@ namespace UnityEngine
                     }
                     Vector3 d = shapes[j].C - shapes[i].C;
                     float reach = shapes[i].R + shapes[j].R;
-                    if (Dot(d, d) > reach * reach || !Overlap(shapes[i], shapes[j]))
+                    if (Vector3.Dot(d, d) > reach * reach || !Overlap(shapes[i], shapes[j]))
                     {
                         continue;
                     }
@@ -222,24 +219,24 @@ namespace UnityEngine
             }
             v = v * (1 / (1 + rb.drag * dt));
             RigidbodyConstraints k = rb.constraints;
-            v = new Vector3(Has(k, RigidbodyConstraints.FreezePositionX) ? 0 : v.x, Has(k, RigidbodyConstraints.FreezePositionY) ? 0 : v.y, Has(k, RigidbodyConstraints.FreezePositionZ) ? 0 : v.z);
+            v = new Vector3(Has(k, RigidbodyConstraints.FreezePositionX) ? 0 : v.x, v.y, Has(k, RigidbodyConstraints.FreezePositionZ) ? 0 : v.z);
 
             // Turning, in the body's frame: a box inertia from the extent of its solid colliders.
-            Quaternion inv = new Quaternion(-rot.x, -rot.y, -rot.z, rot.w);
-            Vector3 w = Rotate(inv, rb.angularVelocity);
-            Vector3 push = Rotate(inv, rb.torque * dt + rb.angularImpulse);
+            Quaternion inv = Quaternion.Inverse(rot);
+            Vector3 w = inv * rb.angularVelocity;
+            Vector3 push = inv * (rb.torque * dt + rb.angularImpulse);
             Vector3 s = rb.hasBounds ? rb.boundsMax - rb.boundsMin : new Vector3(1, 1, 1);
             float floor = 1e-4f * m;
             w = w + new Vector3(push.x / MathF.Max(m * (s.y * s.y + s.z * s.z) / 12, floor), push.y / MathF.Max(m * (s.x * s.x + s.z * s.z) / 12, floor), push.z / MathF.Max(m * (s.x * s.x + s.y * s.y) / 12, floor));
             w = w * (1 / (1 + rb.angularDrag * dt));
             w = new Vector3(Has(k, RigidbodyConstraints.FreezeRotationX) ? 0 : w.x, Has(k, RigidbodyConstraints.FreezeRotationY) ? 0 : w.y, Has(k, RigidbodyConstraints.FreezeRotationZ) ? 0 : w.z);
-            float speed = MathF.Sqrt(Dot(w, w));
+            float speed = w.magnitude;
             if (speed > MaxAngularVelocity)
             {
                 w = w * (MaxAngularVelocity / speed);
                 speed = MaxAngularVelocity;
             }
-            w = Rotate(rot, w);
+            w = rot * w;
 
             rb.velocity = v;
             rb.angularVelocity = w;
@@ -251,9 +248,9 @@ namespace UnityEngine
                 float half = speed * dt / 2;
                 Vector3 axis = w * (MathF.Sin(half) / speed);
                 Quaternion dq = new Quaternion(axis.x, axis.y, axis.z, MathF.Cos(half));
-                Vector3 com = pos + Rotate(rot, rb.centerOfMass);
-                pos = com + Rotate(dq, pos - com);
-                t.rotation = Normalize(Multiply(dq, rot));
+                Vector3 com = WorldCenterOfMass(rb);
+                pos = com + dq * (pos - com);
+                t.rotation = (dq * rot).Normalized();
             }
             if (speed > 0 || v != Vector3.zero)
             {
@@ -271,11 +268,11 @@ namespace UnityEngine
             Transform t = rb.transform;
             Vector3 pos = t.position;
             Quaternion rot = t.rotation;
-            Quaternion inv = new Quaternion(-rot.x, -rot.y, -rot.z, rot.w);
+            Quaternion inv = Quaternion.Inverse(rot);
             for (int i = 0; i < 8; i++)
             {
                 Vector3 corner = s.C + s.X * ((i & 1) == 0 ? -s.E.x : s.E.x) + s.Y * ((i & 2) == 0 ? -s.E.y : s.E.y) + s.Z * ((i & 4) == 0 ? -s.E.z : s.E.z);
-                Vector3 p = Rotate(inv, corner - pos);
+                Vector3 p = inv * (corner - pos);
                 if (!rb.hasBounds)
                 {
                     rb.boundsMin = rb.boundsMax = p;
@@ -318,21 +315,21 @@ namespace UnityEngine
             return rb != null ? rb.velocity : Vector3.zero;
         }
 
-        // The enabled colliders (and, when asked, the bodies) of the objects active in the scene.
+        // The colliders (and, when asked, the bodies) of the objects active in the scene.
         private static List<Collider> LiveColliders(List<Rigidbody> bodies = null)
         {
             List<Collider> list = new List<Collider>();
-            foreach (GameObject go in Engine.LiveObjects)
+            foreach (GameObject go in Engine.AllObjects)
             {
                 if (go.activeInHierarchy)
                 {
                     foreach (Component c in go.components)
                     {
-                        if (c is Collider collider && collider.enabled && !collider.destroyed)
+                        if (c is Collider collider)
                         {
                             list.Add(collider);
                         }
-                        else if (c is Rigidbody rb && !rb.destroyed && bodies != null)
+                        else if (c is Rigidbody rb && bodies != null)
                         {
                             rb.hasBounds = false;
                             bodies.Add(rb);
@@ -359,7 +356,7 @@ namespace UnityEngine
 
         internal static Vector3 WorldCenterOfMass(Rigidbody rb)
         {
-            return rb.transform.position + Rotate(rb.transform.rotation, rb.centerOfMass);
+            return rb.transform.position + rb.transform.rotation * rb.centerOfMass;
         }
 
         private static bool Overlap(Shape a, Shape b)
@@ -369,7 +366,7 @@ namespace UnityEngine
                 Shape sphere = a.Sphere ? a : b;
                 Shape other = a.Sphere ? b : a;
                 Vector3 d = other.Closest(sphere.C) - sphere.C;
-                return Dot(d, d) <= sphere.R * sphere.R;
+                return Vector3.Dot(d, d) <= sphere.R * sphere.R;
             }
             // Two oriented boxes: separating axes (the 3 + 3 face axes and the 9 edge crossings).
             float[,] r = new float[3, 3];
@@ -378,12 +375,12 @@ namespace UnityEngine
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    r[i, j] = Dot(a.Axis(i), b.Axis(j));
+                    r[i, j] = Vector3.Dot(a.Axis(i), b.Axis(j));
                     abs[i, j] = MathF.Abs(r[i, j]) + 1e-5f;
                 }
             }
             Vector3 d3 = b.C - a.C;
-            float[] t = { Dot(d3, a.X), Dot(d3, a.Y), Dot(d3, a.Z) };
+            float[] t = { Vector3.Dot(d3, a.X), Vector3.Dot(d3, a.Y), Vector3.Dot(d3, a.Z) };
             for (int i = 0; i < 3; i++)
             {
                 float rb = b.E.x * abs[i, 0] + b.E.y * abs[i, 1] + b.E.z * abs[i, 2];
@@ -430,8 +427,8 @@ namespace UnityEngine
             Vector3 m = origin - s.C;
             if (s.Sphere)
             {
-                float b = Dot(m, dir);
-                float c = Dot(m, m) - s.R * s.R;
+                float b = Vector3.Dot(m, dir);
+                float c = Vector3.Dot(m, m) - s.R * s.R;
                 float disc = b * b - c;
                 if (c < 0 || disc < 0 || b > 0)
                 {
@@ -442,7 +439,7 @@ namespace UnityEngine
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
-                float o = Dot(m, s.Axis(i)), d = Dot(dir, s.Axis(i)), e = s.Extent(i);
+                float o = Vector3.Dot(m, s.Axis(i)), d = Vector3.Dot(dir, s.Axis(i)), e = s.Extent(i);
                 if (MathF.Abs(d) < 1e-8f)
                 {
                     if (MathF.Abs(o) > e)
@@ -456,38 +453,6 @@ namespace UnityEngine
                 far = MathF.Min(far, MathF.Max(t1, t2));
             }
             return near <= far && near >= 0 ? near : -1;
-        }
-
-        internal static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
-        internal static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
-        internal static Vector3 Rotate(Quaternion q, Vector3 v)
-        {
-            Vector3 u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = Cross(u, v) * 2;
-            return v + t * q.w + Cross(u, t);
-        }
-
-        private static Quaternion Multiply(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        private static Quaternion Normalize(Quaternion q)
-        {
-            float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
         private sealed class Pair

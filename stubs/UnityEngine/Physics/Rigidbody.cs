@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         None = 0,
         FreezePositionX = 2,
-        FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
@@ -45,11 +44,6 @@ namespace UnityEngine
         internal Vector3 boundsMin;
         internal Vector3 boundsMax;
 
-        static Rigidbody()
-        {
-            Engine.PhysicsStep = Physics.Step;
-        }
-
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             sleeping = false;
@@ -69,11 +63,11 @@ namespace UnityEngine
             Vector3 arm = position - Physics.WorldCenterOfMass(this);
             if (mode == ForceMode.Impulse)
             {
-                angularImpulse = angularImpulse + Physics.Cross(arm, f);
+                angularImpulse = angularImpulse + Vector3.Cross(arm, f);
             }
             else
             {
-                torque = torque + Physics.Cross(arm, f);
+                torque = torque + Vector3.Cross(arm, f);
             }
         }
 
