@@ -237,6 +237,9 @@ public class MatchTests
         Assert.Contains("TitleCanvas", menu);
         Assert.Contains("Play: button\n", menu);
         Assert.DoesNotContain("ConditionEndGame", menu);
+        // The title frees the cursor and leaves the room: back on the master server (job 9).
+        Assert.Contains("cursor: None, visible", menu);
+        Assert.Contains("ServerAdress = localhost", Seen(output, "wait 5"));
     }
 
     [Fact]
@@ -254,7 +257,7 @@ public class MatchTests
     [Fact]
     public void Job20_CancelPausesAndResumes()
     {
-        string output = Match("press Cancel", "show", "axis Mouse Y 1", "axis Horizontal 1", "wait 0.5", "axis Mouse Y 0", "axis Horizontal 0",
+        string output = Match("press Cancel", "show", "slide MouseSensitivity 2", "axis Mouse Y 1", "axis Horizontal 1", "wait 0.5", "axis Mouse Y 0", "axis Horizontal 0",
             "inspect Main Camera", "inspect alice", "press Cancel", "show", "axis Mouse Y 1", "wait 0.1", "axis Mouse Y 0", "inspect Main Camera");
         string paused = Seen(output, "show");
         Assert.Contains("cursor: None, visible", paused);
@@ -265,7 +268,8 @@ public class MatchTests
         string resumed = Seen(output, "show", 1);
         Assert.Contains("cursor: Confined, hidden", resumed);
         Assert.DoesNotContain("SettingsCanvas", resumed);
-        Assert.Contains("rotation (342, 0, 0)", Seen(output, "inspect Main Camera", 1));
+        // The sensitivity set while paused doubles the camera's turn: 36 degrees up in 0.1 s.
+        Assert.Contains("rotation (324, 0, 0)", Seen(output, "inspect Main Camera", 1));
     }
 
     [Fact]
