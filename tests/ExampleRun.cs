@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,11 +46,9 @@ public static class ExampleRun
         return output;
     }
 
-    /// <summary>The output after the last line that echoes the given command.</summary>
-    public static string After(string output, string command)
+    /// <summary>What each run of that command printed, in order.</summary>
+    public static string[] Printed(string output, string command)
     {
-        int at = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
-        Assert.True(at >= 0, "no command " + command + " in:\n" + output);
-        return output.Substring(at + command.Length + 3);
+        return output.Split("> " + command + "\n").Skip(1).Select(s => ("\n" + s).Split("\n> ")[0]).ToArray();
     }
 }

@@ -17,15 +17,9 @@ public class LobbyTests
         return ExampleRun.Play(parts.SelectMany(p => p).ToArray());
     }
 
-    /// <summary>What each run of that command printed, in order.</summary>
-    static string[] Printed(string output, string command)
-    {
-        return output.Split("> " + command + "\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
-
     static string[] Shows(string output)
     {
-        return Printed(output, "show");
+        return ExampleRun.Printed(output, "show");
     }
 
     [Fact]
@@ -33,7 +27,7 @@ public class LobbyTests
     {
         string output = ExampleRun.Play("type UserName bob", "key Tab", "wait 0.1", "inspect EventSystem",
             "key Tab", "wait 0.1", "inspect EventSystem", "type Password secret99", "key Return", "wait 0.2", "show");
-        string[] selected = Printed(output, "inspect EventSystem");
+        string[] selected = ExampleRun.Printed(output, "inspect EventSystem");
         Assert.Contains("currentSelectedGameObject = Password", selected[0]);
         Assert.Contains("currentSelectedGameObject = UserName", selected[1]);
         Assert.Contains("ServerAdress = localhost", output);
@@ -140,10 +134,10 @@ public class LobbyTests
     {
         string output = Play(SignIn, new[] { "click Skin1", "slide RotateSlider 90", "inspect GoblinPreview" }, NewRoom,
             new[] { "click CreateRoomConfirm", "wait 0.1", "click StartGame", "wait 0.3", "inspect bob/Model/Skin" });
-        string preview = ExampleRun.After(output, "inspect GoblinPreview");
+        string preview = ExampleRun.Printed(output, "inspect GoblinPreview")[0];
         Assert.Contains(", 90, 0), scale", preview);
         Assert.Contains("SkinnedMeshRenderer: material = Skin1", preview);
-        Assert.Contains("SkinnedMeshRenderer: material = Skin1", ExampleRun.After(output, "inspect bob/Model/Skin"));
+        Assert.Contains("SkinnedMeshRenderer: material = Skin1", ExampleRun.Printed(output, "inspect bob/Model/Skin")[0]);
     }
 
     [Fact]

@@ -33,15 +33,9 @@ public class MatchTests
         return output.Substring(output.IndexOf("> wait 0.1\n", output.IndexOf("> click StartGame\n")) + 11);
     }
 
-    /// <summary>What each run of that command printed, in order.</summary>
-    static string[] Printed(string output, string command)
-    {
-        return output.Split("> " + command + "\n").Skip(1).Select(s => ("\n" + s).Split("\n> ")[0]).ToArray();
-    }
-
     static string Seen(string output, string command, int index = 0)
     {
-        return Printed(output, command)[index];
+        return ExampleRun.Printed(output, command)[index];
     }
 
     /// <summary>A number an inspect printed: "name = 1.5".</summary>
@@ -281,7 +275,7 @@ public class MatchTests
             "axis Mouse Y -0.25", "wait 0.02", "axis Mouse Y 0", "press Fire", "wait 2.1",
             "axis Mouse Y -0.75", "wait 0.02", "axis Mouse Y 0", "press Fire", "wait 2.1",
             "axis Mouse Y 2.5", "wait 0.02", "axis Mouse Y 0", Repeat(3, "press Fire", "wait 2.1"), "inspect ShipNumero1");
-        string[] shots = Printed(output, "wait 2.1");
+        string[] shots = ExampleRun.Printed(output, "wait 2.1");
         Assert.Contains("sound: event:/FX/Main/GeneratorHit", shots[0]);
         Assert.Contains("sound: event:/FX/Main/MotorHit", shots[1]);
         Assert.Contains("sound: event:/FX/Main/SailHit", shots[2]);
