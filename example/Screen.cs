@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,29 +16,34 @@ using UnityEngine.UI;
 public static class Screen
 {
     /// <summary>
-    /// The object of that name, or whose path ends with it ("InsideRoomPanel/Back"), active ones first.
+    /// The object of that name, or whose path ends with it ("InsideRoomPanel/Back"), active ones first, in the
+    /// order show lists them; "Button#2" is the second of them.
     /// </summary>
     public static GameObject Find(string name)
     {
-        List<GameObject> found = Engine.AllObjects.Where(go => Path(go) == name || Path(go).EndsWith("/" + name)).ToList();
-        GameObject match = found.FirstOrDefault(go => go.activeInHierarchy) ?? found.FirstOrDefault();
-        if (match == null)
-        {
-            Console.WriteLine("no object " + name);
-        }
-        return match;
+        return Find<Transform>(name)?.gameObject;
     }
 
     public static T Find<T>(string name) where T : Component
     {
-        List<T> found = Engine.AllObjects.Where(go => Path(go) == name || Path(go).EndsWith("/" + name))
-            .Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
-        T match = found.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
+        Match numbered = Regex.Match(name, @"^(.+)#(\d+)$");
+        string path = numbered.Success ? numbered.Groups[1].Value : name;
+        int index = numbered.Success ? int.Parse(numbered.Groups[2].Value) - 1 : 0;
+        T match = Engine.AllObjects.Where(go => go.transform.parent == null).SelectMany(InOrder)
+            .Where(go => Path(go) == path || Path(go).EndsWith("/" + path))
+            .OrderBy(go => !go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null)
+            .ElementAtOrDefault(index);
         if (match == null)
         {
-            Console.WriteLine("no " + typeof(T).Name + " " + name);
+            Console.WriteLine(typeof(T) == typeof(Transform) ? "no object " + name : "no " + typeof(T).Name + " " + name);
         }
         return match;
+    }
+
+    /// <summary>The object and all below it, each before its children, as show lists them.</summary>
+    static IEnumerable<GameObject> InOrder(GameObject go)
+    {
+        return new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => InOrder(go.transform.GetChild(i).gameObject)));
     }
 
     static string Path(GameObject go)

@@ -56,16 +56,16 @@ public class LobbyTests
     }
 
     [Fact]
-    public void Job3_RoomListShowsRoomsJoinsThemAndGoesBack()
+    public void Job3_RoomListShowsRoomsJoinsTheChosenOneAndGoesBack()
     {
         string output = Play(new[] { "remote room Alpha 4 ann", "remote room Beta 2 joe" }, SignIn,
-            new[] { "click Play", "wait 0.1", "show", "click BackToTitle", "wait 0.1", "show", "click Play", "wait 0.1", "click Button", "wait 0.1", "show" });
+            new[] { "click Play", "wait 0.1", "show", "click BackToTitle", "wait 0.1", "show", "click Play", "wait 0.1", "click Button#2", "wait 0.1", "show" });
         string[] screens = Shows(output);
         Assert.Contains("RoomNameText: \"Alpha\"\n        RoomPlayersText: \"1 / 4\"", screens[0]);
         Assert.Contains("RoomNameText: \"Beta\"\n        RoomPlayersText: \"1 / 2\"", screens[0]);
         Assert.Contains("TitleCanvas", screens[1]);
-        Assert.Contains("RoomTitle: \"Room :Alpha => 2/4\"", screens[2]);
-        Assert.Contains("PlayerNameText: \"ann\"", screens[2]);
+        Assert.Contains("RoomTitle: \"Room :Beta => 2/2\"", screens[2]);
+        Assert.Contains("Team1\n      PlayerItem(Clone)\n        PlayerNameText: \"joe\"", screens[2]);
     }
 
     [Fact]

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using Photon.Pun.UtilityScripts;
 using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -484,7 +485,7 @@ namespace Photon.Pun
             }
             Room created = new Room { name = room, maxPlayers = maxPlayers };
             PhotonNetwork.rooms.Add(created);
-            PhotonNetwork.Enter(created, new Player(player, false));
+            PhotonNetwork.Enter(created, Remote(player));
         }
 
         /// <summary>A remote player joins the local player's room.</summary>
@@ -501,9 +502,17 @@ namespace Photon.Pun
                 Debug.Log("PhotonServer: " + player + " cannot join room '" + room.Name + "': " + (room.IsOpen ? "full" : "closed") + ".");
                 return;
             }
-            Player joined = new Player(player, false);
+            Player joined = Remote(player);
             PhotonNetwork.Enter(room, joined);
             PhotonNetwork.Queue(t => t.OnPlayerEnteredRoom(joined));
+        }
+
+        /// <summary>A player on another machine, whose own LaunchManagerRoom.OnJoinedRoom gives it team red.</summary>
+        private static Player Remote(string player)
+        {
+            Player remote = new Player(player, false);
+            remote.SetTeam(PunTeams.Team.red);
+            return remote;
         }
 
         /// <summary>A remote player leaves the local player's room (or, failing that, the room it is in).</summary>
