@@ -1053,8 +1053,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
                     {
                         temp.time += Time.deltaTime;
                     }
-                    singleton.listCanon.Remove(singleton.listCanon[i]);
-                    singleton.listCanon.Add(temp);
+                    singleton.listCanon[i] = temp;
                 }
             }
 
@@ -1129,6 +1128,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
                 {
                     ParticleManager.Play(listOperationParticles[i].s_newPosition, listOperationParticles[i].s_prefabName);
                 }
+                listOperationParticles.Clear();
             }
 
 
@@ -1497,6 +1497,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
         FMOD.PlayReload(canonUse.transform.position);
 
         StopCoroutine("NoAmmoFeedback");
+        this.FMOD.hasWaitedForNoAmmo = true;
 
         gameObject.GetComponent<PhotonView>().RPC("SendAnimBouletOff", RpcTarget.AllBuffered, localPlayer.GetComponent<PhotonView>().ViewID);
 
@@ -1562,8 +1563,7 @@ public class ControllerNetworkPlayer : MonoBehaviourPunCallbacks, IPunObservable
 
                         temp.pivotCanon.localEulerAngles = new Vector3(temp.moveY, 0, 0);
                         temp.pivotSocle.localEulerAngles = new Vector3(0, -temp.moveX, 0);
-                        singleton.listCanon.Remove(singleton.listCanon[i]);
-                        singleton.listCanon.Add(temp);
+                        singleton.listCanon[i] = temp;
                         gameObject.GetComponent<PhotonView>().RPC("TransmitCanonMove", RpcTarget.AllBuffered, temp.canon.name, -temp.pivotSocle.localEulerAngles.y, temp.pivotCanon.localEulerAngles.x);
 
                     }

@@ -122,7 +122,8 @@ public class MatchTests
     [Fact]
     public void Job13_ManFireRunDryAndReloadACannon()
     {
-        string output = Match(ToCannon, "press Interact", "show", "inspect Main Camera", Repeat(7, "press Fire", "wait 2.1"),
+        string output = Match(ToCannon, "press Interact", "show", "inspect Main Camera", "axis Mouse X 1", "wait 0.02", "axis Mouse X 0",
+            "inspect Ship2CannonLeft/CC_Socle", "press Fire", "wait 1.5", Repeat(7, "press Fire", "wait 2.1"),
             "press Interact", "show", CannonToCrate, "press Interact", "inspect alice/CarriedBall", CrateToCannon, "press Interact",
             "wait 0.1", "inspect alice/CarriedBall", "press Interact", "press Fire", "wait 0.1",
             "axis Mouse Y 1", "axis Mouse X 1", "wait 0.5", "axis Mouse Y 0", "axis Mouse X 0", "inspect Ship2CannonLeft/CC_Socle/CC_CanonPivot");
@@ -136,6 +137,9 @@ public class MatchTests
         Assert.Contains("sound: event:/FX/Secondary/Reload\nReload", output);
         Assert.Contains("CarriedBall (inactive", Seen(output, "inspect alice/CarriedBall", 1));
         Assert.Contains("sound: event:/FX/Main/CanonFire", Seen(output, "wait 0.1", 1));
+        // 4 degrees a frame, and 2 s between shots: 1.5 s after the first the cannon still reloads.
+        Assert.Contains("rotation (-0, 94, 0)", Seen(output, "inspect Ship2CannonLeft/CC_Socle"));
+        Assert.Contains("RELOAD", Seen(output, "wait 2.1"));
         // Aimed as far up and right as it goes: 45 degrees each way.
         float[] aim = Vector(Seen(output, "inspect Ship2CannonLeft/CC_Socle/CC_CanonPivot"), "rotation");
         Assert.Equal(new float[] { 315, 135 }, aim.Take(2));
@@ -145,7 +149,7 @@ public class MatchTests
     public void Job14_ABallHitsTheHullAndAMissExpires()
     {
         string output = Match(ToCannon, "press Interact", "press Fire", "wait 1.5", "inspect ShipNumero1", "inspect FX_Degats_Coque(Clone)",
-            "axis Mouse Y 1", "wait 0.5", "axis Mouse Y 0", "press Fire", "wait 0.5", "inspect Boulet(Clone)", "wait 20", "inspect Boulet(Clone)");
+            "axis Mouse Y 1", "wait 0.6", "axis Mouse Y 0", "press Fire", "wait 0.5", "inspect Boulet(Clone)", "wait 20", "inspect Boulet(Clone)");
         string hit = Seen(output, "wait 1.5");
         Assert.Contains(" Ship Life : 9", hit);
         Assert.Contains("sound: event:/FX/Secondary/BulletHit", hit);
@@ -269,10 +273,9 @@ public class MatchTests
     [Fact]
     public void EachPartTakesItsHitsUntilBrokenThenTheHull()
     {
-        // Down 2 degrees: the generator on the bow; down 5: the thrusters under it; up 5: the sail. (The
-        // first turn of a cannon counts twice while it is not last in the Singleton's list of cannons.)
+        // Down 2 degrees: the generator on the bow; down 5: the thrusters under it; up 5: the sail.
         string output = Match(ToCannon, "press Interact", "wait 1",
-            "axis Mouse Y -0.25", "wait 0.02", "axis Mouse Y 0", "press Fire", "wait 2.1",
+            "axis Mouse Y -0.5", "wait 0.02", "axis Mouse Y 0", "press Fire", "wait 2.1",
             "axis Mouse Y -0.75", "wait 0.02", "axis Mouse Y 0", "press Fire", "wait 2.1",
             "axis Mouse Y 2.5", "wait 0.02", "axis Mouse Y 0", Repeat(3, "press Fire", "wait 2.1"), "inspect ShipNumero1");
         string[] shots = ExampleRun.Printed(output, "wait 2.1");
@@ -288,7 +291,7 @@ public class MatchTests
     [Fact]
     public void ABallThatHitsTheRockShowsTheRockImpactAndFliesOn()
     {
-        // 32 degrees to the left (the first turn counts twice).
+        // 28 degrees to the left.
         string output = Match(ToCannon, "press Interact", "wait 1", "axis Mouse X -1", "wait 0.14", "axis Mouse X 0", "press Fire", "wait 1.5",
             "inspect ImpactFXRock", "inspect ImpactFXWood", "inspect RockDust");
         Assert.DoesNotContain("Ship Life", output);
