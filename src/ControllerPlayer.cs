@@ -127,11 +127,15 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // Runs before the ownership check, so the helm toggle is read on every client; the owner
-        // test inside it filters input.
+        // test inside it filters input. Read once a frame, as the button press lasts one frame.
         InterractWithBarre();
+    }
+
+    void FixedUpdate()
+    {
         if (pv.IsMine)
         {
 
@@ -149,9 +153,8 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                     // entry.
                     Canon.gameObject.GetComponent<PhotonView>().TransferOwnership(pv.Owner);
                   
-                    // Buffered RPC sent every FixedUpdate; the buffer grows until ResetRPCALL
-                    // clears it on the master.
-                    this.photonView.RPC("CanonMovement", RpcTarget.AllBuffered);
+                    // Sent every FixedUpdate, so it is not buffered for players who join later.
+                    this.photonView.RPC("CanonMovement", RpcTarget.All);
                     
                 
                     
@@ -164,7 +167,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                     break;
                 case PlayerState.Repair:
 
-                    this.photonView.RPC("Repair", RpcTarget.AllBuffered);
+                    this.photonView.RPC("Repair", RpcTarget.All);
 
                     // hasWaitedForRepair gates the sound loop: the coroutine clears it, plays
                     // once, and sets it back after 0.7 s.
@@ -185,6 +188,10 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                 HitFeedback();
             }
         }
+        else
+        {
+            FreeMovement();
+        }
     }
 
     #region Controls
@@ -192,8 +199,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
     private void FreeMovement()
     {
 
-        // FreeMovement is only called when the view is mine, so this interpolation branch does not
-        // run from FixedUpdate.
+        // Remote copies only move toward the position and rotation received.
         if (!photonView.IsMine)
         {
             transform.position = Vector3.Lerp(transform.position, latestPos, Time.deltaTime * 5);
@@ -218,7 +224,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
             transform.Rotate(Vector3.up, m_inputRotation * rotationSpeed * Time.deltaTime - ((angleBoatal / 2) * cBoat.iXspeed));
         }
 
-        if (OnRepairSail || OnRepairGenerator || OnRepairThrusters)
+        if (photonView.IsMine && (OnRepairSail || OnRepairGenerator || OnRepairThrusters))
         {
             RaycastHit hit;
             // Layer mask 256 is layer 8 only; the ray reaches 10 units from the camera.
@@ -340,6 +346,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                     particleManager.GetComponent<ControllerParticle>().launchRepair = false;
                     state = PlayerState.Free;
                     StopCoroutine("RepairFeedback");
+                    FMOD.hasWaitedForRepair = true;
                 }
                 else
                 {
@@ -356,6 +363,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                     particleManager.GetComponent<ControllerParticle>().launchRepair = false;
                     state = PlayerState.Free;
                     StopCoroutine("RepairFeedback");
+                    FMOD.hasWaitedForRepair = true;
                 }
                 else
                 {
@@ -370,6 +378,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
                     particleManager.GetComponent<ControllerParticle>().launchRepair = false;
                     state = PlayerState.Free;
                     StopCoroutine("RepairFeedback");
+                    FMOD.hasWaitedForRepair = true;
                 }
                 else
                 {
@@ -385,6 +394,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
             repairTimer = 0;
             state = PlayerState.Free;
             StopCoroutine("RepairFeedback");
+            FMOD.hasWaitedForRepair = true;
         }
 
         if(Input.GetButtonDown("Interact"))
@@ -396,6 +406,7 @@ public class ControllerPlayer : MonoBehaviourPun, IPunObservable
             repairTimer /= 2;
             state = PlayerState.Free;
             StopCoroutine("RepairFeedback");
+            FMOD.hasWaitedForRepair = true;
         }
     }
 
