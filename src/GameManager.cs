@@ -57,27 +57,27 @@ public class GameManager : MonoBehaviourPunCallbacks
                     {
                         numberRoom = j;
                         numberT1 = s.rooms[j].team1.Count - 1;
-                        // Team 2 players are taken from the player list right after team 1, so the
-                        // list order must match the team order.
                         numberT2 = s.rooms[j].team1.Count;
                     }
                 }
                 for (int i = 0; i < s.rooms[numberRoom].team1.Count; i++)
                 {
+                    // Each team member is found by its actor number, whatever the order it joined in.
+                    Player member = System.Array.Find(PhotonNetwork.PlayerList, p => p.ActorNumber == s.rooms[numberRoom].team1[i].playerID);
                     {
                         // The master instantiates every player object so all of them exist before
                         // ownership is handed out.
                         this.player = PhotonNetwork.Instantiate(this.playerPrefab.name, randomPoint1, Quaternion.identity, 0);
                         // Tells every client, the master included, to attach this player to ship
                         // 1.
-                        GetComponent<PhotonView>().RPC("SendInfo", RpcTarget.All, 1, this.player.GetComponent<PhotonView>().ViewID, PhotonNetwork.PlayerList[i].NickName);
+                        GetComponent<PhotonView>().RPC("SendInfo", RpcTarget.All, 1, this.player.GetComponent<PhotonView>().ViewID, member.NickName);
                         // The owning client then drives its own player object.
-                        this.player.GetComponent<PhotonView>().TransferOwnership(PhotonNetwork.PlayerList[i]);
+                        this.player.GetComponent<PhotonView>().TransferOwnership(member);
                         // Each transfer overrides the last, so the main camera view ends up owned
                         // by the final player spawned.
-                        Camera.main.GetComponent<PhotonView>().TransferOwnership(PhotonNetwork.PlayerList[i]);
-                        Debug.Log("Nombre Joueur Team 1 : " + PhotonNetwork.PlayerList[i].NickName);
-                        this.player.name = PhotonNetwork.PlayerList[i].NickName;
+                        Camera.main.GetComponent<PhotonView>().TransferOwnership(member);
+                        Debug.Log("Nombre Joueur Team 1 : " + member.NickName);
+                        this.player.name = member.NickName;
                         s.listPlayerB1.Add(this.player);
                         
                     }
@@ -85,15 +85,14 @@ public class GameManager : MonoBehaviourPunCallbacks
 
                 for (int i = 0; i < s.rooms[numberRoom].team2.Count; i++)
                 {
+                    Player member = System.Array.Find(PhotonNetwork.PlayerList, p => p.ActorNumber == s.rooms[numberRoom].team2[i].playerID);
                     Debug.Log("Nombre Joueur Team 2 : " + i + numberT1);
                     this.player = PhotonNetwork.Instantiate(this.playerPrefab.name, randomPoint2, Quaternion.identity, 0);
-                    // numberT2 + i indexes team 2 players after the team 1 block, e.g. with 3 in
-                    // team 1, team 2 starts at index 3.
-                    GetComponent<PhotonView>().RPC("SendInfo", RpcTarget.All, 2, this.player.GetComponent<PhotonView>().ViewID, PhotonNetwork.PlayerList[numberT2 + i].NickName);
-                    Debug.Log("Nombre Joueur Team 2 : " + PhotonNetwork.PlayerList[numberT2 + i].NickName + " : " + numberT2 + i);
-                    this.player.GetComponent<PhotonView>().TransferOwnership(PhotonNetwork.PlayerList[numberT2 + i]);
-                    Camera.main.GetComponent<PhotonView>().TransferOwnership(PhotonNetwork.PlayerList[numberT2 + i]);
-                    this.player.name = PhotonNetwork.PlayerList[numberT2 + i].NickName;
+                    GetComponent<PhotonView>().RPC("SendInfo", RpcTarget.All, 2, this.player.GetComponent<PhotonView>().ViewID, member.NickName);
+                    Debug.Log("Nombre Joueur Team 2 : " + member.NickName + " : " + numberT2 + i);
+                    this.player.GetComponent<PhotonView>().TransferOwnership(member);
+                    Camera.main.GetComponent<PhotonView>().TransferOwnership(member);
+                    this.player.name = member.NickName;
                     s.listPlayerB2.Add(this.player);
                 }
                 
@@ -145,7 +144,11 @@ public class GameManager : MonoBehaviourPunCallbacks
         // vertically.
         this.player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
         this.player.GetComponent<ControllerPlayer>().cam = Camera.main.transform;
-        Camera.main.GetComponent<ControllerCamera>().playerGood = this.player;
+        // Each client's camera follows its own player only.
+        if (name == PhotonNetwork.LocalPlayer.NickName)
+        {
+            Camera.main.GetComponent<ControllerCamera>().playerGood = this.player;
+        }
         Debug.Log(this.player.name + "CameraSet");
 
         
