@@ -151,7 +151,10 @@ public class Arena : MonoBehaviour
             {
                 shipsOutBound.Remove(other.gameObject);
                 other.gameObject.GetComponent<ControllerBoat>().unstable = false;
-                FMOD.StopOneSound(outArenaInstance);
+                if (shipsOutBound.Count == 0)
+                {
+                    FMOD.StopOneSound(outArenaInstance);
+                }
             }
         }
     }

@@ -10,7 +10,7 @@ public class SoundManagerFMOD
 {
     private static SoundManagerFMOD instance = null;
 
-    FMOD.Studio.System system;
+    FMOD.Studio.System system = FMODUnity.RuntimeManager.StudioSystem;
 
     List<FMOD.Studio.EventInstance> eventInstance = new List<FMOD.Studio.EventInstance>();
     List<FMOD.Studio.EventInstance> randomEventInstance = new List<FMOD.Studio.EventInstance>();
@@ -65,10 +65,10 @@ public class SoundManagerFMOD
         if (!Is2D)
         {
             eventInstance[currentInstance].set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(instanceTR.gameObject));
+            // Attaching keeps the 3D position following the transform each frame, and the rigidbody
+            // supplies velocity for doppler.
+            FMODUnity.RuntimeManager.AttachInstanceToGameObject(eventInstance[currentInstance], instanceTR, instanceRB);
         }
-        // Attaching keeps the 3D position following the transform each frame, and the rigidbody
-        // supplies velocity for doppler.
-        FMODUnity.RuntimeManager.AttachInstanceToGameObject(eventInstance[currentInstance], instanceTR, instanceRB);
 
         eventInstance[currentInstance].start();
 

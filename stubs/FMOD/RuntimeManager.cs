@@ -9,6 +9,8 @@ namespace FMODUnity
 {
     public static class RuntimeManager
     {
+        public static FMOD.Studio.System StudioSystem { get; } = new FMOD.Studio.System { State = new SystemState() };
+
         public static EventInstance CreateInstance(string path)
         {
             return new EventInstance(path);

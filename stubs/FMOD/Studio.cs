@@ -11,6 +11,7 @@ namespace FMOD
     {
         OK,
         ERR_INVALID_HANDLE,
+        ERR_INVALID_PARAM,
     }
 
     // Nothing here hears positions, so no attribute is kept.
@@ -44,18 +45,38 @@ namespace FMOD.Studio
         internal Dictionary<PARAMETER_ID, float> Parameters = new Dictionary<PARAMETER_ID, float>();
     }
 
-    // The Studio system. Nothing in src creates one (SoundManagerFMOD never sets its field), so only
-    // the unset handle exists and every call reports an invalid handle.
+    internal class SystemState
+    {
+        internal int Listeners = 1;
+    }
+
+    // The Studio system (RuntimeManager.StudioSystem): it keeps the number of listeners, 1 to 8, and
+    // takes attributes only for those. An unset handle reports an invalid handle.
     public struct System
     {
+        internal SystemState State;
+
         public RESULT setNumListeners(int numlisteners)
         {
-            return RESULT.ERR_INVALID_HANDLE;
+            if (State == null)
+            {
+                return RESULT.ERR_INVALID_HANDLE;
+            }
+            if (numlisteners < 1 || numlisteners > 8)
+            {
+                return RESULT.ERR_INVALID_PARAM;
+            }
+            State.Listeners = numlisteners;
+            return RESULT.OK;
         }
 
         public RESULT setListenerAttributes(int listener, ATTRIBUTES_3D attributes)
         {
-            return RESULT.ERR_INVALID_HANDLE;
+            if (State == null)
+            {
+                return RESULT.ERR_INVALID_HANDLE;
+            }
+            return listener >= 0 && listener < State.Listeners ? RESULT.OK : RESULT.ERR_INVALID_PARAM;
         }
     }
 
