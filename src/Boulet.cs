@@ -67,7 +67,7 @@ public class Boulet : MonoBehaviour
         smokeTrailFX.transform.SetParent(null);
         impactFX.SetActive(true);
         // Children are detached so the effects outlive the ball when it is destroyed.
-        for (int i = 0; i < impactFX.transform.childCount; i++)
+        for (int i = impactFX.transform.childCount - 1; i >= 0; i--)
         {
             impactFX.transform.GetChild(i).SetParent(null);
         }
@@ -88,7 +88,7 @@ public class Boulet : MonoBehaviour
             FMOD.PlayCanonHit(transform);
             FMOD.hasTouched = true;
             impactFXWood.SetActive(true);
-            for (int i = 0; i < impactFXWood.transform.childCount; i++)
+            for (int i = impactFXWood.transform.childCount - 1; i >= 0; i--)
             {
                 impactFXWood.transform.GetChild(i).SetParent(null);
             }
@@ -99,7 +99,7 @@ public class Boulet : MonoBehaviour
         else
         {
             impactFXRock.SetActive(true);
-            for (int i = 0; i < impactFXRock.transform.childCount; i++)
+            for (int i = impactFXRock.transform.childCount - 1; i >= 0; i--)
             {
                 impactFXRock.transform.GetChild(i).SetParent(null);
             }

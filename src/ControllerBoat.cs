@@ -238,7 +238,7 @@ public class ControllerBoat : MonoBehaviour, IPunObservable
         }
 
         //If these gameObjects are not null, the game knows the boat is ready
-        if (propulsionZone != null && propH != null && babordPropZone != null && tribordPropZone != null)
+        if (propulsionZone != null && propH != null && (!hasSideThrust || (babordPropZone != null && tribordPropZone != null)))
         {
             checkBoat = true;
         }
@@ -1068,23 +1068,23 @@ public class ControllerBoat : MonoBehaviour, IPunObservable
                 {
                     Debug.Log("ARDH");
                     //Ajout d'une force sur les flotteurs ARD
-                    rb.AddForceAtPosition(-Vector3.up * impulsePower, stabARD.transform.position);
-                    rb.AddForceAtPosition(-Vector3.right * impulsePower, stabARD.transform.position);
+                    rb.AddForceAtPosition(Vector3.up * impulsePower, stabARD.transform.position);
+                    rb.AddForceAtPosition(Vector3.right * impulsePower, stabARD.transform.position);
 
                     //Ajout d'une force sur les flotteurs AVG
-                    rb.AddForceAtPosition(Vector3.up * impulsePower / 2, stabAVG.transform.position);
-                    rb.AddForceAtPosition(Vector3.right * impulsePower / 2, stabAVG.transform.position);
+                    rb.AddForceAtPosition(-Vector3.up * impulsePower / 2, stabAVG.transform.position);
+                    rb.AddForceAtPosition(-Vector3.right * impulsePower / 2, stabAVG.transform.position);
                 }
                 else
                 {
                     Debug.Log("AVDH");
                     //Ajout d'une force sur les flotteurs AVD
-                    rb.AddForceAtPosition(-Vector3.up * impulsePower, stabAVD.transform.position);
-                    rb.AddForceAtPosition(-Vector3.right * impulsePower, stabAVD.transform.position);
+                    rb.AddForceAtPosition(Vector3.up * impulsePower, stabAVD.transform.position);
+                    rb.AddForceAtPosition(Vector3.right * impulsePower, stabAVD.transform.position);
                     
                     //Ajout d'une force sur les flotteurs ARG
-                    rb.AddForceAtPosition(Vector3.up * impulsePower / 2, stabARG.transform.position);
-                    rb.AddForceAtPosition(Vector3.right * impulsePower / 2, stabARG.transform.position);
+                    rb.AddForceAtPosition(-Vector3.up * impulsePower / 2, stabARG.transform.position);
+                    rb.AddForceAtPosition(-Vector3.right * impulsePower / 2, stabARG.transform.position);
                 }
             }
         }

@@ -493,6 +493,7 @@ public class LaunchManagerRoom : MonoBehaviourPunCallbacks
                 if (catchedRoomList.ContainsKey(room.Name)) {
 
                     catchedRoomList[room.Name] = room;
+                    roomListGameobjects[room.Name].transform.Find("RoomPlayersText").GetComponent<Text>().text = room.PlayerCount + " / " + room.MaxPlayers;
 
                 }
                 else {

@@ -59,9 +59,8 @@ public class Pattern : MonoBehaviour
     void PatternSin()
     {
         timerSin += Time.deltaTime;
-        // Only the wobble term is scaled by time and speed; the axis step is applied in full every
-        // frame.
-        transform.Translate(axis.normalized + axisSin.normalized * Mathf.Sin(timerSin * 2) * Time.deltaTime * speed);
+        // The step along the axis and the wobble are both scaled by time and speed.
+        transform.Translate((axis.normalized + axisSin.normalized * Mathf.Sin(timerSin * 2)) * Time.deltaTime * speed);
     }
     void PatternLine()
     {
